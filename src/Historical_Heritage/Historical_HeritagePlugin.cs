@@ -42,6 +42,8 @@ namespace Historical_Heritage
         private static string ConfigFileFullPath = Paths.ConfigPath + Path.DirectorySeparatorChar + ConfigFileName;
         internal static string ConnectionError = "";
         private readonly Harmony _harmony = new(ModGUID);
+        // Held here so that the runtime does not collect the watcher, which would end its events.
+        private FileSystemWatcher _configWatcher = null!;
 
         public static readonly ManualLogSource Historical_HeritageLogger =
             BepInEx.Logging.Logger.CreateLogSource(ModName);
@@ -2105,7 +2107,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
         {
             // The watcher filters on the plugin's own file name only, so edits to other config
             // files never trigger a reload.
-            FileSystemWatcher watcher = new(BepInEx.Paths.ConfigPath, ConfigFileName);
+            FileSystemWatcher watcher = _configWatcher = new(BepInEx.Paths.ConfigPath, ConfigFileName);
             watcher.Changed += ReadConfigValues;
             watcher.Created += ReadConfigValues;
             watcher.Renamed += ReadConfigValues;
@@ -2182,7 +2184,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
         /// unused-member warnings.
         /// </summary>
         [UsedImplicitly]
-        private class ConfigurationManagerAttributes
+        internal class ConfigurationManagerAttributes
         {
             [UsedImplicitly] public int? Order = null!;
             [UsedImplicitly] public bool? Browsable = null!;

@@ -4,6 +4,7 @@ using System.Linq;
 using BepInEx.Configuration;
 using ServerSync;
 using UnityEngine;
+using ConfigurationManagerAttributes = Historical_Heritage.Historical_HeritagePlugin.ConfigurationManagerAttributes;
 
 namespace Historical_Heritage
 {

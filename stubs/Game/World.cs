@@ -1,0 +1,177 @@
+// Stand-in for the host game's own assembly, written for this project: doors, ships, containers and the inventory screen.
+using System;
+using System.Runtime.CompilerServices;
+using UnityEngine;
+
+public interface Hoverable
+{
+    string GetHoverText();
+    string GetHoverName();
+}
+
+public interface Interactable
+{
+    bool Interact(Humanoid user, bool hold, bool alt);
+    bool UseItem(Humanoid user, ItemDrop.ItemData item);
+}
+
+public class Door : MonoBehaviour, Hoverable, Interactable
+{
+    public string m_name = "door";
+    private ZNetView m_nview;
+    private Animator m_animator;
+    private int m_state;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void Awake()
+    {
+        m_nview = GetComponent<ZNetView>();
+        if (m_nview == null || m_nview.GetZDO() == null) return;
+        m_animator = GetComponent<Animator>();
+        m_nview.Register<bool>("UseDoor", RPC_UseDoor);
+        InvokeRepeating("UpdateState", 0f, 0.2f);
+    }
+
+    public int GetState() => m_state;
+    public string GetHoverName() => Localization.instance.Localize(m_name);
+
+    public string GetHoverText() => Localization.instance.Localize(
+        m_name + "\n[<color=yellow><b>$KEY_Use</b></color>] " + (m_state == 0 ? "$piece_door_open" : "$piece_door_close"));
+
+    // Opens away from the user.
+    public bool Interact(Humanoid character, bool hold, bool alt)
+    {
+        if (hold || m_nview == null || !m_nview.IsValid()) return false;
+        bool forward = character == null ||
+                       Vector3.Dot(transform.rotation * Vector3.forward, transform.position - character.transform.position) >= 0f;
+        m_nview.InvokeRPC("UseDoor", forward);
+        return true;
+    }
+
+    public bool UseItem(Humanoid user, ItemDrop.ItemData item) => false;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void RPC_UseDoor(long uid, bool forward)
+    {
+        if (!m_nview.IsOwner()) return;
+        ZDO zdo = m_nview.GetZDO();
+        zdo.Set(ZDOVars.s_state, zdo.GetInt(ZDOVars.s_state) != 0 ? 0 : forward ? 1 : -1);
+        UpdateState();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void UpdateState()
+    {
+        if (m_nview == null || !m_nview.IsValid()) return;
+        SetState(m_nview.GetZDO().GetInt(ZDOVars.s_state));
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void SetState(int state)
+    {
+        m_state = state;
+        if (m_animator != null) m_animator.SetBool("open", state != 0);
+    }
+}
+
+public class Ship : MonoBehaviour
+{
+    public int m_speed;
+    public float m_rudderValue;
+    private ZNetView m_nview;
+    private Rigidbody m_body;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void Awake()
+    {
+        m_nview = GetComponent<ZNetView>();
+        m_body = GetComponent<Rigidbody>();
+    }
+
+    // The owner publishes its speed and rudder.
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void CustomFixedUpdate(float fixedDeltaTime)
+    {
+        if (m_nview == null || !m_nview.IsOwner()) return;
+        ZDO zdo = m_nview.GetZDO();
+        zdo.Set(ZDOVars.s_forward, m_speed);
+        zdo.Set(ZDOVars.s_rudder, m_rudderValue);
+    }
+}
+
+public class Container : MonoBehaviour, Hoverable, Interactable
+{
+    public string m_name = "Container";
+    public int m_width = 3;
+    public int m_height = 2;
+    private ZNetView m_nview;
+    private Inventory m_inventory;
+    private bool m_loading;
+
+    // The inventory lives in the ZDO, so a container built again from its ZDO has the same items.
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void Awake()
+    {
+        m_nview = GetComponent<ZNetView>();
+        m_inventory = new Inventory(m_name, null, m_width, m_height);
+        m_inventory.m_onChanged = OnContainerChanged;
+        if (m_nview == null || !m_nview.IsValid()) return;
+        string data = m_nview.GetZDO().GetString(ZDOVars.s_items);
+        if (data.Length == 0) return;
+        m_loading = true;
+        m_inventory.Load(new ZPackage(Convert.FromBase64String(data)));
+        m_loading = false;
+    }
+
+    public Inventory GetInventory() => m_inventory;
+
+    private void OnContainerChanged()
+    {
+        if (m_loading || m_nview == null || !m_nview.IsOwner()) return;
+        var pkg = new ZPackage();
+        m_inventory.Save(pkg);
+        m_nview.GetZDO().Set(ZDOVars.s_items, pkg.GetBase64());
+    }
+
+    public string GetHoverName() => Localization.instance.Localize(m_name);
+    public string GetHoverText() => Localization.instance.Localize(m_name + "\n[<color=yellow><b>$KEY_Use</b></color>] $piece_container_open");
+
+    public bool Interact(Humanoid character, bool hold, bool alt)
+    {
+        if (hold || InventoryGui.instance == null) return false;
+        InventoryGui.instance.Show(this);
+        return true;
+    }
+
+    public bool UseItem(Humanoid user, ItemDrop.ItemData item) => false;
+}
+
+public class InventoryGui : MonoBehaviour
+{
+    public static InventoryGui instance;
+    public Container m_currentContainer;
+    private bool m_visible;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    private void Awake()
+    {
+        instance = this;
+    }
+
+    public static bool IsVisible() => instance != null && instance.m_visible;
+    public bool IsContainerOpen() => m_currentContainer != null;
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Show(Container container, int activeGroup = 1)
+    {
+        m_visible = true;
+        m_currentContainer = container;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public void Hide()
+    {
+        m_visible = false;
+        m_currentContainer = null;
+    }
+}
