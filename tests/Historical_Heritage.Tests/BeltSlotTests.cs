@@ -1,5 +1,5 @@
-using System.Collections.Generic;
 using System.Linq;
+using AzuExtendedPlayerInventory;
 using HarmonyLib;
 using UnityEngine;
 using Xunit;
@@ -49,10 +49,9 @@ namespace Historical_Heritage.Tests
             Assert.Equal(guid, player.m_customData["DO_Equipped_belt"]);
 
             ZPackage saved = new ZPackage();
-            player.GetInventory().Save(saved);
+            player.Save(saved);
             Player next = TestHost.NewPlayer("NextPlayer");
-            next.m_customData = new Dictionary<string, string>(player.m_customData);
-            next.GetInventory().Load(new ZPackage(saved.GetArray()));
+            next.Load(new ZPackage(saved.GetArray()));
             next.OnSpawned(false);
 
             ItemDrop.ItemData restored = next.GetInventory().GetAllItems().Single(item => item.m_dropPrefab.name == "ArmorGunjangBeltDO");
@@ -137,6 +136,22 @@ namespace Historical_Heritage.Tests
             player.OnSpawned(false);
 
             Assert.False(player.m_customData.ContainsKey("DO_Equipped_belt"));
+        }
+
+        [Fact]
+        public void Extended_inventory_slot_shows_the_equipped_belt()
+        {
+            TestHost.Load();
+            API.Slot slot = API.Slots.Single(added => added.Name == "$belt_DO");
+            Player player = TestHost.NewPlayer("SlotPlayer");
+            ItemDrop.ItemData ring = Give(player, "UtilityRingTest");
+            ItemDrop.ItemData belt = Give(player, "ArmorCrusaderBeltDO");
+
+            Assert.True(slot.IsValid(belt));
+            Assert.False(slot.IsValid(ring));
+            Assert.Null(slot.GetItem(player));
+            player.EquipItem(belt);
+            Assert.Same(belt, slot.GetItem(player));
         }
     }
 }

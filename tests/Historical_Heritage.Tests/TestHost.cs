@@ -12,7 +12,8 @@ namespace Historical_Heritage.Tests
 {
     /// <summary>
     /// Loads the plug-in once per test run, through the example's host steps, into a temporary
-    /// folder that holds an install of an older version: its old plugin folder and its config file.
+    /// folder that holds an install of an older version (its old plugin folder and its config file)
+    /// beside the extended-inventory mod.
     /// </summary>
     internal static class TestHost
     {
@@ -30,6 +31,7 @@ namespace Historical_Heritage.Tests
             File.WriteAllText(Path.Combine(bepInEx, "config", "Solrirex.Historical_Heritage.cfg"),
                 "[Config Version]\nVersion = 2.0.0\n\n[Ship - Upgrades]\nEnable Ship Parrot = Off\n");
 
+            AzuExtendedPlayerInventory.API.Present = true;
             Debug.unityLogger.logHandler = new RecordingLogHandler();
             BepInEx.Logging.Logger.Listeners.Add(new RecordingLogListener());
             Host.Start(Root);
