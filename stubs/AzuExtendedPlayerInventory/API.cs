@@ -7,7 +7,7 @@ namespace AzuExtendedPlayerInventory
 {
     public static class API
     {
-        public sealed record Slot(string Name, Func<Player, ItemDrop.ItemData> GetItem, Func<ItemDrop.ItemData, bool> IsValid, int Index);
+        public sealed record Slot(string Name, Func<Player, ItemDrop.ItemData> GetItem, Func<ItemDrop.ItemData, bool> IsValid);
 
         private static readonly List<Slot> slots = new();
 
@@ -19,7 +19,7 @@ namespace AzuExtendedPlayerInventory
         public static bool AddSlot(string slotName, Func<Player, ItemDrop.ItemData> getItem, Func<ItemDrop.ItemData, bool> isValid, int index = -1)
         {
             if (slots.Exists(s => s.Name == slotName)) return false;
-            slots.Add(new Slot(slotName, getItem, isValid, index));
+            slots.Add(new Slot(slotName, getItem, isValid));
             return true;
         }
     }

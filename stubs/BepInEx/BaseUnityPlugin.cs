@@ -16,12 +16,10 @@ namespace BepInEx
         {
             BepInPlugin meta = GetType().GetCustomAttribute<BepInPlugin>()
                 ?? throw new InvalidOperationException($"{GetType().FullName} has no [BepInPlugin] attribute");
-            Metadata = meta;
             Logger = Logging.Logger.CreateLogSource(meta.Name);
             Config = new ConfigFile(Path.Combine(Paths.ConfigPath, meta.GUID + ".cfg"), false, meta);
         }
 
-        public BepInPlugin Metadata { get; }
         public ConfigFile Config { get; }
         protected ManualLogSource Logger { get; }
     }
@@ -46,27 +44,18 @@ namespace BepInEx
     {
         public enum DependencyFlags { HardDependency = 1, SoftDependency = 2 }
 
-        public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency)
-        {
-            this.DependencyGUID = DependencyGUID;
-            this.Flags = Flags;
-        }
-
-        public string DependencyGUID { get; }
-        public DependencyFlags Flags { get; }
+        public BepInDependency(string DependencyGUID, DependencyFlags Flags = DependencyFlags.HardDependency) { }
     }
 
     public static class Paths
     {
         static Paths() => SetPaths(Path.Combine(AppContext.BaseDirectory, "BepInEx"));
 
-        public static string BepInExRootPath { get; set; }
         public static string ConfigPath { get; set; }
         public static string PluginPath { get; set; }
 
         public static void SetPaths(string bepInExRootPath)
         {
-            BepInExRootPath = bepInExRootPath;
             ConfigPath = Path.Combine(bepInExRootPath, "config");
             PluginPath = Path.Combine(bepInExRootPath, "plugins");
         }

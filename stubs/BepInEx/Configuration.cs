@@ -27,8 +27,6 @@ namespace BepInEx.Configuration
         public bool Equals(ConfigDefinition other) => other is not null && Section == other.Section && Key == other.Key;
         public override bool Equals(object obj) => Equals(obj as ConfigDefinition);
         public override int GetHashCode() => HashCode.Combine(Section, Key);
-        public static bool operator ==(ConfigDefinition a, ConfigDefinition b) => a?.Equals(b) ?? b is null;
-        public static bool operator !=(ConfigDefinition a, ConfigDefinition b) => !(a == b);
         public override string ToString() => Section + "." + Key;
     }
 
@@ -48,40 +46,8 @@ namespace BepInEx.Configuration
 
     public abstract class AcceptableValueBase
     {
-        protected AcceptableValueBase(Type valueType) => ValueType = valueType;
-
-        public Type ValueType { get; }
         public abstract object Clamp(object value);
-        public abstract bool IsValid(object value);
         public abstract string ToDescriptionString();
-    }
-
-    public class AcceptableValueRange<T> : AcceptableValueBase where T : IComparable
-    {
-        public AcceptableValueRange(T minValue, T maxValue) : base(typeof(T))
-        {
-            if (maxValue.CompareTo(minValue) < 0) throw new ArgumentException("maxValue is below minValue");
-            MinValue = minValue;
-            MaxValue = maxValue;
-        }
-
-        public T MinValue { get; }
-        public T MaxValue { get; }
-
-        public override object Clamp(object value) =>
-            MinValue.CompareTo(value) > 0 ? MinValue : MaxValue.CompareTo(value) < 0 ? MaxValue : value;
-
-        public override bool IsValid(object value) => MinValue.CompareTo(value) <= 0 && MaxValue.CompareTo(value) >= 0;
-
-        public override string ToDescriptionString() =>
-            "# Acceptable value range: From " + Convert.ToString(MinValue, CultureInfo.InvariantCulture) +
-            " to " + Convert.ToString(MaxValue, CultureInfo.InvariantCulture);
-    }
-
-    public sealed class SettingChangedEventArgs : EventArgs
-    {
-        public SettingChangedEventArgs(ConfigEntryBase changedSetting) => ChangedSetting = changedSetting;
-        public ConfigEntryBase ChangedSetting { get; }
     }
 
     public abstract class ConfigEntryBase
@@ -107,17 +73,13 @@ namespace BepInEx.Configuration
 
         public string GetSerializedValue() => ValueText.Serialize(BoxedValue, SettingType);
 
-        public void SetSerializedValue(string value) => BoxedValue = ValueText.Deserialize(value, SettingType);
-
         protected object ClampValue(object value) => Description.AcceptableValues?.Clamp(value) ?? value;
 
         protected void OnSettingChanged(object sender)
         {
             SettingChanged?.Invoke(sender, EventArgs.Empty);
-            ConfigFile.OnSettingChanged(this);
+            ConfigFile.OnSettingChanged();
         }
-
-        internal abstract void SetQuietly(object value);
 
         internal void WriteTo(TextWriter w)
         {
@@ -159,7 +121,7 @@ namespace BepInEx.Configuration
             set => Value = value is T t ? t : (T)Convert.ChangeType(value, typeof(T), CultureInfo.InvariantCulture);
         }
 
-        internal override void SetQuietly(object value) => _value = (T)ClampValue(value);
+        internal void SetQuietly(object value) => _value = (T)ClampValue(value);
 
         public override string ToString() => Definition + " = " + GetSerializedValue();
     }
@@ -223,13 +185,8 @@ namespace BepInEx.Configuration
 
         public string ConfigFilePath { get; }
         public bool SaveOnConfigSet { get; set; } = true;
-        public event EventHandler<SettingChangedEventArgs> SettingChanged;
-        public event EventHandler ConfigReloaded;
 
-        public ICollection<ConfigDefinition> Keys { get { lock (_io) return _entries.Keys.ToList(); } }
         public ConfigEntryBase this[ConfigDefinition key] { get { lock (_io) return _entries[key]; } }
-        public int Count { get { lock (_io) return _entries.Count; } }
-        public bool ContainsKey(ConfigDefinition key) { lock (_io) return _entries.ContainsKey(key); }
 
         public IEnumerator<KeyValuePair<ConfigDefinition, ConfigEntryBase>> GetEnumerator()
         {
@@ -324,12 +281,10 @@ namespace BepInEx.Configuration
                 }
                 finally { _reloading = false; }
             }
-            ConfigReloaded?.Invoke(this, EventArgs.Empty);
         }
 
-        internal void OnSettingChanged(ConfigEntryBase entry)
+        internal void OnSettingChanged()
         {
-            SettingChanged?.Invoke(this, new SettingChangedEventArgs(entry));
             if (!SaveOnConfigSet) return;
             lock (_io)
                 if (!_reloading) Save();

@@ -8,14 +8,10 @@ namespace BepInEx.Logging
     [Flags]
     public enum LogLevel
     {
-        None = 0,
-        Fatal = 1,
         Error = 2,
         Warning = 4,
-        Message = 8,
         Info = 16,
-        Debug = 32,
-        All = Fatal | Error | Warning | Message | Info | Debug
+        Debug = 32
     }
 
     public interface ILogSource
@@ -51,10 +47,8 @@ namespace BepInEx.Logging
         public string SourceName { get; }
 
         public void Log(LogLevel level, object data) => Logger.Dispatch(this, new LogEventArgs(data, level, this));
-        public void LogFatal(object data) => Log(LogLevel.Fatal, data);
         public void LogError(object data) => Log(LogLevel.Error, data);
         public void LogWarning(object data) => Log(LogLevel.Warning, data);
-        public void LogMessage(object data) => Log(LogLevel.Message, data);
         public void LogInfo(object data) => Log(LogLevel.Info, data);
         public void LogDebug(object data) => Log(LogLevel.Debug, data);
     }
@@ -67,14 +61,8 @@ namespace BepInEx.Logging
     public static class Logger
     {
         public static ICollection<ILogListener> Listeners { get; } = new SyncCollection<ILogListener> { new ConsoleLogListener() };
-        public static ICollection<ILogSource> Sources { get; } = new SyncCollection<ILogSource>();
 
-        public static ManualLogSource CreateLogSource(string sourceName)
-        {
-            ManualLogSource source = new(sourceName);
-            Sources.Add(source);
-            return source;
-        }
+        public static ManualLogSource CreateLogSource(string sourceName) => new(sourceName);
 
         internal static void Dispatch(object sender, LogEventArgs e)
         {

@@ -7,19 +7,15 @@ using UnityEngine;
 
 public class Character : MonoBehaviour
 {
-    public string m_name = "";
-    protected ZNetView m_nview;
     protected SEMan m_seman;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected virtual void Awake()
     {
-        m_nview = GetComponent<ZNetView>();
-        m_seman = new SEMan(this, m_nview);
+        m_seman = new SEMan();
     }
 
-    public SEMan GetSEMan() => m_seman ??= new SEMan(this, m_nview);
-    public bool IsPlayer() => this is Player;
+    public SEMan GetSEMan() => m_seman ??= new SEMan();
 }
 
 public class Humanoid : Character
@@ -35,7 +31,6 @@ public class Humanoid : Character
     protected ItemDrop.ItemData m_helmetItem;
     protected ItemDrop.ItemData m_shoulderItem;
     protected ItemDrop.ItemData m_utilityItem;
-    protected ItemDrop.ItemData m_ammoItem;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     protected override void Awake()
@@ -57,12 +52,8 @@ public class Humanoid : Character
     }
 
     protected ItemDrop.ItemData[] EquippedSlotItems() =>
-        new[] { m_rightItem, m_leftItem, m_chestItem, m_legItem, m_helmetItem, m_shoulderItem, m_utilityItem, m_ammoItem }
+        new[] { m_rightItem, m_leftItem, m_chestItem, m_legItem, m_helmetItem, m_shoulderItem, m_utilityItem }
             .Where(item => item != null).Distinct().ToArray();
-
-    private static bool TwoHanded(ItemDrop.ItemData item) => item != null && item.m_shared.m_itemType is
-        ItemDrop.ItemData.ItemType.TwoHandedWeapon or ItemDrop.ItemData.ItemType.TwoHandedWeaponLeft or
-        ItemDrop.ItemData.ItemType.Bow or ItemDrop.ItemData.ItemType.Attach_Atgeir;
 
     private void Swap(ref ItemDrop.ItemData slot, ItemDrop.ItemData item, bool effects)
     {
@@ -79,28 +70,13 @@ public class Humanoid : Character
         if (!m_inventory.ContainsItem(item)) return false;
         switch (item.m_shared.m_itemType)
         {
-            case ItemDrop.ItemData.ItemType.OneHandedWeapon:
-            case ItemDrop.ItemData.ItemType.TwoHandedWeapon:
-            case ItemDrop.ItemData.ItemType.Attach_Atgeir:
-            case ItemDrop.ItemData.ItemType.Torch:
-            case ItemDrop.ItemData.ItemType.Tool:
-                UnequipItem(m_rightItem, triggerEquipEffects);
-                if (TwoHanded(item) || TwoHanded(m_leftItem)) UnequipItem(m_leftItem, triggerEquipEffects);
-                m_rightItem = item;
-                break;
-            case ItemDrop.ItemData.ItemType.Shield:
-            case ItemDrop.ItemData.ItemType.Bow:
-            case ItemDrop.ItemData.ItemType.TwoHandedWeaponLeft:
-                UnequipItem(m_leftItem, triggerEquipEffects);
-                if (TwoHanded(item) || TwoHanded(m_rightItem)) UnequipItem(m_rightItem, triggerEquipEffects);
-                m_leftItem = item;
-                break;
+            case ItemDrop.ItemData.ItemType.OneHandedWeapon: Swap(ref m_rightItem, item, triggerEquipEffects); break;
+            case ItemDrop.ItemData.ItemType.Shield: Swap(ref m_leftItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Chest: Swap(ref m_chestItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Legs: Swap(ref m_legItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Helmet: Swap(ref m_helmetItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Shoulder: Swap(ref m_shoulderItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Utility: Swap(ref m_utilityItem, item, triggerEquipEffects); break;
-            case ItemDrop.ItemData.ItemType.Ammo: Swap(ref m_ammoItem, item, triggerEquipEffects); break;
             default: return false;
         }
         item.m_equipped = IsItemEquiped(item);
@@ -122,7 +98,7 @@ public class Humanoid : Character
         if (item == null) return;
         bool found = Clear(ref m_rightItem, item) | Clear(ref m_leftItem, item) | Clear(ref m_chestItem, item) |
                      Clear(ref m_legItem, item) | Clear(ref m_helmetItem, item) | Clear(ref m_shoulderItem, item) |
-                     Clear(ref m_utilityItem, item) | Clear(ref m_ammoItem, item);
+                     Clear(ref m_utilityItem, item);
         if (!found) return;
         item.m_equipped = IsItemEquiped(item);
         SetupEquipment();
@@ -232,13 +208,7 @@ public class Player : Humanoid
 
 public class SEMan
 {
-    private readonly Character m_character;
     private readonly List<StatusEffect> m_statusEffects = new List<StatusEffect>();
-
-    public SEMan(Character character, ZNetView nview)
-    {
-        m_character = character;
-    }
 
     public StatusEffect AddStatusEffect(StatusEffect statusEffect, bool resetTime = false)
     {
@@ -258,7 +228,6 @@ public class SEMan
 public class StatusEffect : ScriptableObject
 {
     public string m_name = "";
-    public float m_ttl;
 
     public int NameHash() => m_name.GetStableHashCode();
 }
@@ -318,7 +287,6 @@ public class VisEquipment : MonoBehaviour
     public void SetShoulderItem(string name, int variant) => SetItem("shoulder", name, variant);
     public void SetUtilityItem(string name) => SetItem("utility", name, 0);
     public void SetItem(string slot, string name, int variant) => m_slots[slot] = (name ?? "", variant);
-    public string GetItem(string slot) => m_slots.TryGetValue(slot, out var item) ? item.name : "";
 
     // The game's plain part of a frame: attaches what changed in its own slots.
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -360,18 +328,16 @@ public class VisEquipment : MonoBehaviour
     private void UpdateLodgroup()
     {
         if (m_lodGroup == null) return;
-        m_lodGroup.SetLODs(new[] { new LOD(0.1f, GetComponentsInChildren<Renderer>()) });
+        m_lodGroup.SetLODs(new[] { new LOD { renderers = GetComponentsInChildren<Renderer>() } });
     }
 }
 
 public static class Utils
 {
-    public static string GetPrefabName(GameObject go) => GetPrefabName(go.name);
-
-    public static string GetPrefabName(string name)
+    public static string GetPrefabName(GameObject go)
     {
-        int clone = name.IndexOf("(Clone)", StringComparison.Ordinal);
-        return clone >= 0 ? name.Substring(0, clone) : name;
+        int clone = go.name.IndexOf("(Clone)", StringComparison.Ordinal);
+        return clone >= 0 ? go.name.Substring(0, clone) : go.name;
     }
 
     public static void RemoveFromLodgroup(LODGroup lodGroup, GameObject go)

@@ -5,7 +5,6 @@ using UnityEngine;
 
 public class Piece : MonoBehaviour
 {
-    public string m_name = "";
     public Requirement[] m_resources = new Requirement[0];
     public string m_category = "";
     public CraftingStation m_craftingStation;
@@ -24,7 +23,6 @@ public class Recipe : ScriptableObject
 {
     public ItemDrop m_item;
     public int m_amount = 1;
-    public bool m_enabled = true;
     public CraftingStation m_craftingStation;
     public int m_minStationLevel = 1;
     public Piece.Requirement[] m_resources = new Piece.Requirement[0];

@@ -10,7 +10,6 @@ public struct Vector2i
 {
     public int x, y;
     public Vector2i(int x, int y) { this.x = x; this.y = y; }
-    public override string ToString() => "(" + x + ", " + y + ")";
 }
 
 public class ObjectDB : MonoBehaviour
@@ -79,8 +78,7 @@ public class ItemDrop : MonoBehaviour
 
         public enum ItemType
         {
-            None, Material, Consumable, OneHandedWeapon, Bow, Shield, Helmet, Chest, Ammo, Legs, Hands, Trophy,
-            TwoHandedWeapon, Torch, Misc, Shoulder, Utility, Tool, Attach_Atgeir, Fish, TwoHandedWeaponLeft, AmmoNonEquipable
+            Material, OneHandedWeapon, Shield, Helmet, Chest, Legs, Shoulder, Utility
         }
 
         [Serializable]
@@ -89,8 +87,6 @@ public class ItemDrop : MonoBehaviour
             public string m_name = "";
             public ItemType m_itemType = ItemType.Material;
             public int m_maxStackSize = 1;
-            public int m_maxQuality = 1;
-            public int m_variants;
             public StatusEffect m_equipStatusEffect;
             public EffectList m_equipEffect = new EffectList();
             public EffectList m_unequipEffect = new EffectList();
@@ -102,7 +98,6 @@ public class ItemDrop : MonoBehaviour
 public class Inventory
 {
     public string m_name;
-    public Sprite m_bkg;
     public Action m_onChanged;
     private readonly int m_width;
     private readonly int m_height;
@@ -111,19 +106,15 @@ public class Inventory
     public Inventory(string name, Sprite bkg, int w, int h)
     {
         m_name = name;
-        m_bkg = bkg;
         m_width = w;
         m_height = h;
     }
 
-    public string GetName() => m_name;
     public int GetWidth() => m_width;
     public int GetHeight() => m_height;
     public List<ItemDrop.ItemData> GetAllItems() => m_inventory;
     public List<ItemDrop.ItemData> GetEquippedItems() => m_inventory.Where(item => item.m_equipped).ToList();
     public bool ContainsItem(ItemDrop.ItemData item) => m_inventory.Contains(item);
-    public int NrOfItems() => m_inventory.Count;
-    public bool HaveEmptySlot() => FindEmptySlot(out _);
     public ItemDrop.ItemData GetItemAt(int x, int y) => m_inventory.Find(item => item.m_gridPos.x == x && item.m_gridPos.y == y);
 
     // Tops up stacks of the same prefab and quality, then puts the rest into the first free slot.

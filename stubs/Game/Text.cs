@@ -25,13 +25,10 @@ public class Localization
 public class Terminal : MonoBehaviour
 {
     public delegate void ConsoleEvent(ConsoleEventArgs args);
-    public delegate List<string> ConsoleOptionsFetcher();
 
     public static Dictionary<string, ConsoleCommand> commands = new Dictionary<string, ConsoleCommand>();
     private static Terminal s_host;
     private readonly List<string> m_output = new List<string>();
-
-    public IReadOnlyList<string> Output => m_output;
 
     public void AddString(string text) => m_output.Add(text);
 
@@ -46,7 +43,7 @@ public class Terminal : MonoBehaviour
             if (!silentFail) AddString("Unknown command: " + name);
             return;
         }
-        try { command.RunAction(new ConsoleEventArgs(text, this)); }
+        try { command.RunAction(new ConsoleEventArgs(this)); }
         catch (Exception e) { AddString("Error running " + name + ": " + e.Message); }
     }
 
@@ -61,29 +58,11 @@ public class Terminal : MonoBehaviour
 
     public class ConsoleCommand
     {
-        public string Command;
-        public string Description;
-        public bool IsCheat;
-        public bool IsNetwork;
-        public bool OnlyServer;
-        public bool IsSecret;
-        public bool AllowInDevBuild;
-        public ConsoleOptionsFetcher m_tabOptionsFetcher;
         private readonly ConsoleEvent m_action;
 
-        public ConsoleCommand(string command, string description, ConsoleEvent action, bool isCheat = false, bool isNetwork = false,
-            bool onlyServer = false, bool isSecret = false, bool allowInDevBuild = false, ConsoleOptionsFetcher optionsFetcher = null,
-            bool alwaysRefreshTabOptions = false, bool remoteCommand = false, bool onlyAdmin = false)
+        public ConsoleCommand(string command, string description, ConsoleEvent action)
         {
-            Command = command;
-            Description = description;
             m_action = action;
-            IsCheat = isCheat;
-            IsNetwork = isNetwork;
-            OnlyServer = onlyServer;
-            IsSecret = isSecret;
-            AllowInDevBuild = allowInDevBuild;
-            m_tabOptionsFetcher = optionsFetcher;
             commands[command.ToLowerInvariant()] = this;
         }
 
@@ -92,18 +71,11 @@ public class Terminal : MonoBehaviour
 
     public class ConsoleEventArgs
     {
-        public string[] Args;
-        public string FullLine;
         public Terminal Context;
 
-        public ConsoleEventArgs(string line, Terminal context)
+        public ConsoleEventArgs(Terminal context)
         {
-            FullLine = line;
-            Args = line.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
             Context = context;
         }
-
-        public int Length => Args.Length;
-        public string this[int i] => Args[i];
     }
 }

@@ -15,12 +15,10 @@ public interface Interactable
     bool UseItem(Humanoid user, ItemDrop.ItemData item);
 }
 
-public class Door : MonoBehaviour, Hoverable, Interactable
+public class Door : MonoBehaviour
 {
-    public string m_name = "door";
     private ZNetView m_nview;
     private Animator m_animator;
-    private int m_state;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
@@ -32,12 +30,6 @@ public class Door : MonoBehaviour, Hoverable, Interactable
         InvokeRepeating("UpdateState", 0f, 0.2f);
     }
 
-    public int GetState() => m_state;
-    public string GetHoverName() => Localization.instance.Localize(m_name);
-
-    public string GetHoverText() => Localization.instance.Localize(
-        m_name + "\n[<color=yellow><b>$KEY_Use</b></color>] " + (m_state == 0 ? "$piece_door_open" : "$piece_door_close"));
-
     // Opens away from the user.
     public bool Interact(Humanoid character, bool hold, bool alt)
     {
@@ -47,8 +39,6 @@ public class Door : MonoBehaviour, Hoverable, Interactable
         m_nview.InvokeRPC("UseDoor", forward);
         return true;
     }
-
-    public bool UseItem(Humanoid user, ItemDrop.ItemData item) => false;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void RPC_UseDoor(long uid, bool forward)
@@ -69,7 +59,6 @@ public class Door : MonoBehaviour, Hoverable, Interactable
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void SetState(int state)
     {
-        m_state = state;
         if (m_animator != null) m_animator.SetBool("open", state != 0);
     }
 }
@@ -99,7 +88,7 @@ public class Ship : MonoBehaviour
     }
 }
 
-public class Container : MonoBehaviour, Hoverable, Interactable
+public class Container : MonoBehaviour
 {
     public string m_name = "Container";
     public int m_width = 3;
@@ -132,25 +121,12 @@ public class Container : MonoBehaviour, Hoverable, Interactable
         m_inventory.Save(pkg);
         m_nview.GetZDO().Set(ZDOVars.s_items, pkg.GetBase64());
     }
-
-    public string GetHoverName() => Localization.instance.Localize(m_name);
-    public string GetHoverText() => Localization.instance.Localize(m_name + "\n[<color=yellow><b>$KEY_Use</b></color>] $piece_container_open");
-
-    public bool Interact(Humanoid character, bool hold, bool alt)
-    {
-        if (hold || InventoryGui.instance == null) return false;
-        InventoryGui.instance.Show(this);
-        return true;
-    }
-
-    public bool UseItem(Humanoid user, ItemDrop.ItemData item) => false;
 }
 
 public class InventoryGui : MonoBehaviour
 {
     public static InventoryGui instance;
     public Container m_currentContainer;
-    private bool m_visible;
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
@@ -158,20 +134,15 @@ public class InventoryGui : MonoBehaviour
         instance = this;
     }
 
-    public static bool IsVisible() => instance != null && instance.m_visible;
-    public bool IsContainerOpen() => m_currentContainer != null;
-
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Show(Container container, int activeGroup = 1)
     {
-        m_visible = true;
         m_currentContainer = container;
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     public void Hide()
     {
-        m_visible = false;
         m_currentContainer = null;
     }
 }

@@ -47,7 +47,6 @@ public class ZDO
     public int m_prefab;
     public Vector3 m_position;
     private long m_owner;
-    private bool m_valid = true;
     private readonly Dictionary<(int, char), object> m_values = new Dictionary<(int, char), object>();
 
     public ZDO(ZDOID uid, int prefab, Vector3 position)
@@ -58,48 +57,21 @@ public class ZDO
         m_owner = ZDOMan.GetSessionID();
     }
 
-    public int GetPrefab() => m_prefab;
-    public void SetPrefab(int prefab) => m_prefab = prefab;
-    public Vector3 GetPosition() => m_position;
-    public void SetPosition(Vector3 position) => m_position = position;
-    public long GetOwner() => m_owner;
     public void SetOwner(long owner) => m_owner = owner;
-    public bool HasOwner() => m_owner != 0L;
     public bool IsOwner() => m_owner == ZDOMan.GetSessionID();
-    public bool IsValid() => m_valid;
-    internal void Invalidate() => m_valid = false;
 
     private void Put(int hash, char type, object value) => m_values[(hash, type)] = value;
     private T Get<T>(int hash, char type, T defaultValue) => m_values.TryGetValue((hash, type), out object v) ? (T)v : defaultValue;
 
     public void Set(int hash, int value) => Put(hash, 'i', value);
     public void Set(int hash, float value) => Put(hash, 'f', value);
-    public void Set(int hash, long value) => Put(hash, 'l', value);
     public void Set(int hash, string value) => Put(hash, 's', value ?? "");
-    public void Set(int hash, bool value) => Set(hash, value ? 1 : 0);
-    public void Set(int hash, Vector3 value) => Put(hash, 'v', value);
     public void Set(int hash, ZDOID value) => Put(hash, 'z', value);
-    public void Set(string name, int value) => Set(name.GetStableHashCode(), value);
-    public void Set(string name, float value) => Set(name.GetStableHashCode(), value);
-    public void Set(string name, long value) => Set(name.GetStableHashCode(), value);
-    public void Set(string name, string value) => Set(name.GetStableHashCode(), value);
-    public void Set(string name, bool value) => Set(name.GetStableHashCode(), value);
-    public void Set(string name, Vector3 value) => Set(name.GetStableHashCode(), value);
     public void Set(string name, ZDOID value) => Set(name.GetStableHashCode(), value);
 
     public int GetInt(int hash, int defaultValue = 0) => Get(hash, 'i', defaultValue);
-    public float GetFloat(int hash, float defaultValue = 0f) => Get(hash, 'f', defaultValue);
-    public long GetLong(int hash, long defaultValue = 0L) => Get(hash, 'l', defaultValue);
     public string GetString(int hash, string defaultValue = "") => Get(hash, 's', defaultValue);
-    public bool GetBool(int hash, bool defaultValue = false) => GetInt(hash, defaultValue ? 1 : 0) != 0;
-    public Vector3 GetVec3(int hash, Vector3 defaultValue) => Get(hash, 'v', defaultValue);
     public ZDOID GetZDOID(int hash) => Get(hash, 'z', ZDOID.None);
-    public int GetInt(string name, int defaultValue = 0) => GetInt(name.GetStableHashCode(), defaultValue);
-    public float GetFloat(string name, float defaultValue = 0f) => GetFloat(name.GetStableHashCode(), defaultValue);
-    public long GetLong(string name, long defaultValue = 0L) => GetLong(name.GetStableHashCode(), defaultValue);
-    public string GetString(string name, string defaultValue = "") => GetString(name.GetStableHashCode(), defaultValue);
-    public bool GetBool(string name, bool defaultValue = false) => GetBool(name.GetStableHashCode(), defaultValue);
-    public Vector3 GetVec3(string name, Vector3 defaultValue) => GetVec3(name.GetStableHashCode(), defaultValue);
     public ZDOID GetZDOID(string name) => GetZDOID(name.GetStableHashCode());
 
     internal void Write(BinaryWriter w)
@@ -117,9 +89,7 @@ public class ZDO
             {
                 case int i: w.Write(i); break;
                 case float f: w.Write(f); break;
-                case long l: w.Write(l); break;
                 case string s: w.Write(s); break;
-                case Vector3 v: WriteVec(w, v); break;
                 case ZDOID z: w.Write(z.UserID); w.Write(z.ID); break;
             }
         }
@@ -140,9 +110,7 @@ public class ZDO
             {
                 'i' => r.ReadInt32(),
                 'f' => r.ReadSingle(),
-                'l' => r.ReadInt64(),
                 's' => r.ReadString(),
-                'v' => ReadVec(r),
                 'z' => new ZDOID(r.ReadInt64(), r.ReadUInt32()),
                 _ => throw new InvalidDataException("Unknown ZDO value type " + type),
             };
@@ -173,13 +141,6 @@ public class ZDOMan
     }
 
     public ZDO GetZDO(ZDOID id) => !id.IsNone() && m_objectsByID.TryGetValue(id, out ZDO zdo) ? zdo : null;
-
-    public void DestroyZDO(ZDO zdo)
-    {
-        if (zdo == null) return;
-        m_objectsByID.Remove(zdo.m_uid);
-        zdo.Invalidate();
-    }
 
     public void Save(BinaryWriter writer)
     {
@@ -214,40 +175,22 @@ public static class ZDOVars
 
 public class ZNetView : MonoBehaviour
 {
-    public const long Everybody = 0L;
-    // Set by ZNetScene.CreateObject: the next view to wake takes this ZDO instead of making one.
-    public static ZDO m_initZDO;
     private ZDO m_zdo;
     private readonly Dictionary<int, Delegate> m_functions = new Dictionary<int, Delegate>();
 
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {
-        if (m_initZDO != null)
-        {
-            m_zdo = m_initZDO;
-            m_initZDO = null;
-        }
-        else
-        {
-            ZDOMan man = ZDOMan.instance ?? new ZDOMan();
-            m_zdo = man.CreateNewZDO(transform.position, Utils.GetPrefabName(gameObject).GetStableHashCode());
-        }
+        ZDOMan man = ZDOMan.instance ?? new ZDOMan();
+        m_zdo = man.CreateNewZDO(transform.position, Utils.GetPrefabName(gameObject).GetStableHashCode());
         if (ZNetScene.instance != null) ZNetScene.instance.AddInstance(m_zdo, this);
     }
 
     public ZDO GetZDO() => m_zdo;
-    public bool IsValid() => m_zdo != null && m_zdo.IsValid();
+    public bool IsValid() => m_zdo != null;
     public bool IsOwner() => IsValid() && m_zdo.IsOwner();
 
-    public void ClaimOwnership()
-    {
-        if (IsValid()) m_zdo.SetOwner(ZDOMan.GetSessionID());
-    }
-
-    public void Register(string name, Action<long> f) => m_functions[name.GetStableHashCode()] = f;
     public void Register<T>(string name, Action<long, T> f) => m_functions[name.GetStableHashCode()] = f;
-    public void Unregister(string name) => m_functions.Remove(name.GetStableHashCode());
 
     // One peer: the call reaches the handler at once, sent by this peer.
     public void InvokeRPC(string method, params object[] parameters)
@@ -264,8 +207,6 @@ public class ZNetView : MonoBehaviour
         try { f.DynamicInvoke(args); }
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException ?? e).Throw(); }
     }
-
-    public void InvokeRPC(long target, string method, params object[] parameters) => InvokeRPC(method, parameters);
 }
 
 public class ZNetScene : MonoBehaviour
@@ -298,28 +239,6 @@ public class ZNetScene : MonoBehaviour
             if (pair.Key.m_uid == id && pair.Value != null) return pair.Value.gameObject;
         return null;
     }
-
-    // Builds the live object of a ZDO (e.g. one read by ZDOMan.Load) from its prefab.
-    public GameObject CreateObject(ZDO zdo)
-    {
-        GameObject prefab = GetPrefab(zdo.m_prefab);
-        if (prefab == null) return null;
-        ZNetView.m_initZDO = zdo;
-        GameObject go = Instantiate(prefab, zdo.m_position, Quaternion.identity);
-        ZNetView.m_initZDO = null;
-        return go;
-    }
-
-    public void Destroy(GameObject go)
-    {
-        ZNetView view = go != null ? go.GetComponent<ZNetView>() : null;
-        if (view != null && view.GetZDO() != null)
-        {
-            m_instances.Remove(view.GetZDO());
-            ZDOMan.instance?.DestroyZDO(view.GetZDO());
-        }
-        UnityEngine.Object.Destroy(go);
-    }
 }
 
 public class ZPackage
@@ -340,8 +259,6 @@ public class ZPackage
         m_stream.Position = 0;
     }
 
-    public ZPackage(string base64) : this(Convert.FromBase64String(base64)) { }
-
     public byte[] GetArray()
     {
         m_writer.Flush();
@@ -349,8 +266,6 @@ public class ZPackage
     }
 
     public string GetBase64() => Convert.ToBase64String(GetArray());
-    public int Size() => (int)m_stream.Length;
-    public void SetPos(int pos) => m_stream.Position = pos;
 
     public void Write(int value) => m_writer.Write(value);
     public void Write(long value) => m_writer.Write(value);

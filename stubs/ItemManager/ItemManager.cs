@@ -18,8 +18,6 @@ namespace ItemManager
         private static readonly List<GameObject> prefabs = new List<GameObject>();
         private static readonly Harmony harmony = new Harmony("replacement.itemmanager");
 
-        public static IReadOnlyList<GameObject> RegisteredPrefabs => prefabs;
-
         static PrefabManager()
         {
             harmony.Patch(AccessTools.Method(typeof(ZNetScene), "Awake"),
@@ -220,21 +218,19 @@ namespace ItemManager
     {
         public string itemName;
         public int amount;
-        public int quality;
     }
 
     public class RequiredResourceList
     {
         public readonly List<Requirement> Requirements = new List<Requirement>();
         public void Add(string itemName, int amount, int quality = 0) =>
-            Requirements.Add(new Requirement { itemName = itemName, amount = amount, quality = quality });
+            Requirements.Add(new Requirement { itemName = itemName, amount = amount });
     }
 
     public class Trade
     {
         public Trader Trader = Trader.None;
         public int Price;
-        public int Stack = 1;
         public string RequiredGlobalKey = "";
     }
 

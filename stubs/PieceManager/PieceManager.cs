@@ -18,7 +18,6 @@ namespace PieceManager
         private static readonly Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
         internal static readonly List<BuildPiece> registeredPieces = new List<BuildPiece>();
 
-        public static IReadOnlyList<BuildPiece> RegisteredPieces => registeredPieces;
         public static bool ConfigurationEnabled { get; set; } = true;
 
         public GameObject Prefab { get; }
@@ -144,7 +143,7 @@ namespace PieceManager
 
     public static class MaterialReplacer
     {
-        public enum ShaderType { PieceShader, VegetationShader, RockShader, RugShader, GrassShader, CustomCreature, UseUnityShader }
+        public enum ShaderType { UseUnityShader }
 
         private static readonly Dictionary<GameObject, ShaderType> registered = new Dictionary<GameObject, ShaderType>();
         public static IReadOnlyDictionary<GameObject, ShaderType> RegisteredObjects => registered;

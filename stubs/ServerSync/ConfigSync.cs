@@ -19,28 +19,15 @@ namespace ServerSync
 
         public readonly ConfigEntry<T> SourceConfig;
         public override ConfigEntryBase BaseConfig => SourceConfig;
-
-        public T Value
-        {
-            get => SourceConfig.Value;
-            set => SourceConfig.Value = value;
-        }
     }
 
     public class ConfigSync
     {
-        private static readonly List<ConfigSync> instances = new();
         private readonly List<OwnConfigEntryBase> allConfigs = new();
 
         public ConfigSync(string name)
         {
             Name = name;
-            lock (instances) instances.Add(this);
-        }
-
-        public static IReadOnlyList<ConfigSync> Instances
-        {
-            get { lock (instances) return instances.ToList(); }
         }
 
         public string Name { get; }
@@ -50,9 +37,6 @@ namespace ServerSync
 
         public IReadOnlyList<OwnConfigEntryBase> AllConfigs => allConfigs;
         public OwnConfigEntryBase LockingConfig { get; private set; }
-
-        public bool IsSourceOfTruth => true;
-        public bool IsLocked => LockingConfig != null && Convert.ToInt64(LockingConfig.BaseConfig.BoxedValue) != 0 && !IsSourceOfTruth;
 
         public SyncedConfigEntry<T> AddConfigEntry<T>(ConfigEntry<T> configEntry)
         {

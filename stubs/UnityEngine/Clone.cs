@@ -13,7 +13,7 @@ namespace UnityEngine
     {
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -30,7 +30,6 @@ namespace UnityEngine
             GameObject root = CloneTree(src, map, pairs);
             foreach ((Component from, Component to) in pairs) CopyFields(from, to, map, 0);
             root.name = src.name + "(Clone)";
-            if (parent != null) root.transform.Attach(parent);
             if (position.HasValue) root.transform.position = position.Value;
             if (rotation.HasValue) root.transform.rotation = rotation.Value;
             root.WakeTree();

@@ -15,13 +15,9 @@ namespace UnityEngine
         public override string name { get => go != null ? go.name : base.name; set { if (go != null) go.name = value; else base.name = value; } }
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(System.Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
-        public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
 
         internal void Wake()
         {
@@ -44,13 +40,7 @@ namespace UnityEngine
         [SerializeField] Quaternion m_LocalRotation = Quaternion.identity;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root => parentT == null ? this : parentT.root;
-        public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
-
-        public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set => m_LocalRotation = value; }
 
         public Vector3 position
         {
@@ -100,31 +90,15 @@ namespace UnityEngine
         }
     }
 
-    public class Behaviour : Component
-    {
-        [SerializeField] bool m_Enabled = true;
-        public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isActiveAndEnabled => m_Enabled && gameObject.activeInHierarchy;
-    }
+    public class Behaviour : Component { }
 
     public class MonoBehaviour : Behaviour
     {
-        public sealed class ScheduledInvoke
-        {
-            public string MethodName;
-            public float Time;
-            public float RepeatRate;
-        }
+        // The names of the methods scheduled to be invoked.
+        readonly List<string> scheduled = new List<string>();
 
-        readonly List<ScheduledInvoke> scheduled = new List<ScheduledInvoke>();
-        public IReadOnlyList<ScheduledInvoke> Scheduled => scheduled;
-
-        public void Invoke(string methodName, float time) => scheduled.Add(new ScheduledInvoke { MethodName = methodName, Time = time, RepeatRate = -1f });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => scheduled.Add(new ScheduledInvoke { MethodName = methodName, Time = time, RepeatRate = repeatRate });
-        public void CancelInvoke() => scheduled.Clear();
-        public void CancelInvoke(string methodName) => scheduled.RemoveAll(s => s.MethodName == methodName);
-        public bool IsInvoking() => scheduled.Count > 0;
-        public bool IsInvoking(string methodName) => scheduled.Any(s => s.MethodName == methodName);
+        public void InvokeRepeating(string methodName, float time, float repeatRate) => scheduled.Add(methodName);
+        public void CancelInvoke(string methodName) => scheduled.RemoveAll(s => s == methodName);
     }
 
     public class Rigidbody : Component
@@ -134,22 +108,17 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
-        public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+        public void SetBool(string name, bool value) { }
     }
 
     public struct LOD
     {
-        public float screenRelativeTransitionHeight;
         public Renderer[] renderers;
-        public LOD(float screenRelativeTransitionHeight, Renderer[] renderers) { this.screenRelativeTransitionHeight = screenRelativeTransitionHeight; this.renderers = renderers; }
     }
 
     public class LODGroup : Component
     {
         LOD[] lods = new LOD[0];
-        public int lodCount => lods.Length;
         public LOD[] GetLODs() => (LOD[])lods.Clone();
         public void SetLODs(LOD[] value) => lods = (LOD[])(value ?? new LOD[0]).Clone();
     }

@@ -5,8 +5,7 @@ namespace UnityEngine
 {
     public sealed class GUILayoutOption
     {
-        public readonly float Width;
-        internal GUILayoutOption(float width) { Width = width; }
+        internal GUILayoutOption() { }
     }
 
     // Immediate mode GUI: each pass is recorded so the host can read it, type into fields and press buttons.
@@ -19,8 +18,6 @@ namespace UnityEngine
             public EntryKind Kind;
             public string Text;
             public int Row = -1;
-            public float Width = -1f;
-            public override string ToString() => Kind + " '" + Text + "' row " + Row;
         }
 
         static readonly List<Entry> entries = new List<Entry>();
@@ -47,35 +44,30 @@ namespace UnityEngine
         public static void Press(string label, int nth = 0) => pressedNext.Add((label, nth));
 
         // Drawing side.
-        public static GUILayoutOption Width(float width) => new GUILayoutOption(width);
+        public static GUILayoutOption Width(float width) => new GUILayoutOption();
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) => rows.Push(rowCount++);
         public static void EndHorizontal() { if (rows.Count > 0) rows.Pop(); }
-        public static void Space(float pixels) => Add(EntryKind.Space, "", null).Width = pixels;
-        public static void Label(string text, params GUILayoutOption[] options) => Add(EntryKind.Label, text, options);
+        public static void Space(float pixels) => Add(EntryKind.Space, "");
+        public static void Label(string text, params GUILayoutOption[] options) => Add(EntryKind.Label, text);
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
             if (typed.Remove(textFieldCount++, out string value)) text = value;
-            Add(EntryKind.TextField, text, options);
+            Add(EntryKind.TextField, text);
             return text;
         }
 
         public static bool Button(string text, params GUILayoutOption[] options)
         {
-            Add(EntryKind.Button, text, options);
+            Add(EntryKind.Button, text);
             buttonCounts.TryGetValue(text, out int n);
             buttonCounts[text] = n + 1;
             return pressed.Remove((text, n));
         }
 
-        static Entry Add(EntryKind kind, string text, GUILayoutOption[] options)
-        {
-            var e = new Entry { Kind = kind, Text = text, Row = rows.Count > 0 ? rows.Peek() : -1 };
-            if (options != null) foreach (GUILayoutOption o in options) e.Width = o.Width;
-            entries.Add(e);
-            return e;
-        }
+        static void Add(EntryKind kind, string text) =>
+            entries.Add(new Entry { Kind = kind, Text = text, Row = rows.Count > 0 ? rows.Peek() : -1 });
     }
 }

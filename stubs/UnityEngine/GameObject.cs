@@ -11,12 +11,7 @@ namespace UnityEngine
         bool active = true;
         bool prefabFlag;
 
-        public GameObject() : this("GameObject") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
 
         internal GameObject(string name, bool prefab)
         {
@@ -26,14 +21,9 @@ namespace UnityEngine
         }
 
         public Transform transform => (Transform)components[0];
-        public GameObject gameObject => this;
 
-        // True for bundle assets and everything below them (the host may also mark its own prefabs).
-        public bool IsPrefab
-        {
-            get => prefabFlag || (transform.parent is Transform p && p.gameObject.IsPrefab);
-            set => prefabFlag = value;
-        }
+        // True for bundle assets and everything below them.
+        public bool IsPrefab => prefabFlag || (transform.parent is Transform p && p.gameObject.IsPrefab);
 
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent is not Transform p || p.gameObject.activeInHierarchy);
@@ -72,8 +62,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-        public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         public T GetComponentInParent<T>()
         {
