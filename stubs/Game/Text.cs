@@ -33,14 +33,14 @@ public class Terminal : MonoBehaviour
     public void AddString(string text) => m_output.Add(text);
 
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public void TryRunCommand(string text, bool silentFail = false, bool skipAllowedCheck = false)
+    public void TryRunCommand(string text)
     {
         text = (text ?? "").Trim();
         if (text.Length == 0) return;
         string name = text.Split(' ')[0].ToLowerInvariant();
         if (!commands.TryGetValue(name, out ConsoleCommand command))
         {
-            if (!silentFail) AddString("Unknown command: " + name);
+            AddString("Unknown command: " + name);
             return;
         }
         try { command.RunAction(new ConsoleEventArgs(this)); }

@@ -1,5 +1,4 @@
 // Stand-in for the host game's own assembly, written for this project: doors, ships, containers and the inventory screen.
-using System;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 
@@ -93,34 +92,15 @@ public class Container : MonoBehaviour
     public string m_name = "Container";
     public int m_width = 3;
     public int m_height = 2;
-    private ZNetView m_nview;
     private Inventory m_inventory;
-    private bool m_loading;
 
-    // The inventory lives in the ZDO, so a container built again from its ZDO has the same items.
     [MethodImpl(MethodImplOptions.NoInlining)]
     private void Awake()
     {
-        m_nview = GetComponent<ZNetView>();
         m_inventory = new Inventory(m_name, null, m_width, m_height);
-        m_inventory.m_onChanged = OnContainerChanged;
-        if (m_nview == null || !m_nview.IsValid()) return;
-        string data = m_nview.GetZDO().GetString(ZDOVars.s_items);
-        if (data.Length == 0) return;
-        m_loading = true;
-        m_inventory.Load(new ZPackage(Convert.FromBase64String(data)));
-        m_loading = false;
     }
 
     public Inventory GetInventory() => m_inventory;
-
-    private void OnContainerChanged()
-    {
-        if (m_loading || m_nview == null || !m_nview.IsOwner()) return;
-        var pkg = new ZPackage();
-        m_inventory.Save(pkg);
-        m_nview.GetZDO().Set(ZDOVars.s_items, pkg.GetBase64());
-    }
 }
 
 public class InventoryGui : MonoBehaviour

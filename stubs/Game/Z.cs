@@ -170,7 +170,6 @@ public static class ZDOVars
     public static readonly int s_state = "state".GetStableHashCode();
     public static readonly int s_forward = "forward".GetStableHashCode();
     public static readonly int s_rudder = "rudder".GetStableHashCode();
-    public static readonly int s_items = "items".GetStableHashCode();
 }
 
 public class ZNetView : MonoBehaviour
@@ -265,7 +264,6 @@ public class ZPackage
         return m_stream.ToArray();
     }
 
-    public string GetBase64() => Convert.ToBase64String(GetArray());
 
     public void Write(int value) => m_writer.Write(value);
     public void Write(long value) => m_writer.Write(value);
