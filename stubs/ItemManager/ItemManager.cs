@@ -14,7 +14,6 @@ namespace ItemManager
 
     public static class PrefabManager
     {
-        private static readonly Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
         private static readonly List<GameObject> prefabs = new List<GameObject>();
         private static readonly Harmony harmony = new Harmony("replacement.itemmanager");
 
@@ -26,8 +25,6 @@ namespace ItemManager
                 prefix: new HarmonyMethod(AccessTools.Method(typeof(PrefabManager), nameof(ObjectDBAwakePrefix))),
                 postfix: new HarmonyMethod(AccessTools.Method(typeof(PrefabManager), nameof(ObjectDBAwakePostfix))));
         }
-
-        internal static void EnsurePatched() { }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static AssetBundle RegisterAssetBundle(string assetBundleFileName, string folderName = "assets")
@@ -49,7 +46,8 @@ namespace ItemManager
 
         internal static AssetBundle LoadBundle(Assembly assembly, string file, string folder)
         {
-            if (bundles.TryGetValue(file, out AssetBundle cached) && cached != null) return cached;
+            AssetBundle loaded = AssetBundle.GetAllLoadedAssetBundles().FirstOrDefault(b => b != null && b.name == file);
+            if (loaded != null) return loaded;
             string suffix = "." + folder + "." + file;
             string resource = assembly.GetManifestResourceNames().FirstOrDefault(n => n.EndsWith(suffix, StringComparison.Ordinal));
             if (resource == null)
@@ -57,7 +55,6 @@ namespace ItemManager
             using Stream stream = assembly.GetManifestResourceStream(resource);
             AssetBundle bundle = AssetBundle.LoadFromStream(stream);
             bundle.name = file;
-            bundles[file] = bundle;
             return bundle;
         }
 
@@ -106,9 +103,8 @@ namespace ItemManager
         {
         }
 
-        public Item(AssetBundle bundle, string prefabName)
+        private Item(AssetBundle bundle, string prefabName)
         {
-            PrefabManager.EnsurePatched();
             Prefab = bundle.LoadAsset<GameObject>(prefabName);
             if (Prefab == null) Debug.LogWarning($"ItemManager: item prefab '{prefabName}' is not in bundle '{bundle.name}'");
             registeredItems.Add(this);
@@ -123,22 +119,17 @@ namespace ItemManager
                 Debug.LogWarning($"ItemManager: '{Prefab.name}' has no ItemDrop, no recipe made");
                 return;
             }
-            List<CraftingStationConfig> stations = Crafting.Stations.Count > 0
-                ? Crafting.Stations
-                : new List<CraftingStationConfig> { new CraftingStationConfig { Station = null, Level = 1 } };
-            for (int i = 0; i < stations.Count; i++)
-            {
-                Recipe recipe = ScriptableObject.CreateInstance<Recipe>();
-                recipe.name = "Recipe_" + Prefab.name + (i == 0 ? "" : "_" + stations[i].Station);
-                recipe.m_item = itemDrop;
-                recipe.m_amount = CraftAmount;
-                recipe.m_minStationLevel = stations[i].Level;
-                recipe.m_craftingStation = FindStation(stations[i].Station);
-                recipe.m_resources = BuildRequirements(db);
-                int index = db.m_recipes.FindIndex(r => r != null && r.name == recipe.name);
-                if (index >= 0) db.m_recipes[index] = recipe;
-                else db.m_recipes.Add(recipe);
-            }
+            CraftingStationConfig station = Crafting.Stations.FirstOrDefault() ?? new CraftingStationConfig();
+            Recipe recipe = ScriptableObject.CreateInstance<Recipe>();
+            recipe.name = "Recipe_" + Prefab.name;
+            recipe.m_item = itemDrop;
+            recipe.m_amount = CraftAmount;
+            recipe.m_minStationLevel = station.Level;
+            recipe.m_craftingStation = FindStation(station.Station);
+            recipe.m_resources = BuildRequirements(db);
+            int index = db.m_recipes.FindIndex(r => r != null && r.name == recipe.name);
+            if (index >= 0) db.m_recipes[index] = recipe;
+            else db.m_recipes.Add(recipe);
         }
 
         private CraftingStation FindStation(string station)

@@ -15,7 +15,6 @@ namespace PieceManager
     public class BuildPiece
     {
         private static readonly Harmony harmony = new Harmony("replacement.piecemanager");
-        private static readonly Dictionary<string, AssetBundle> bundles = new Dictionary<string, AssetBundle>();
         internal static readonly List<BuildPiece> registeredPieces = new List<BuildPiece>();
 
         public static bool ConfigurationEnabled { get; set; } = true;
@@ -43,7 +42,6 @@ namespace PieceManager
 
         private static AssetBundle LoadBundle(Assembly assembly, string file, string folder)
         {
-            if (bundles.TryGetValue(file, out AssetBundle cached) && cached != null) return cached;
             AssetBundle bundle = AssetBundle.GetAllLoadedAssetBundles().FirstOrDefault(b => b != null && b.name == file);
             if (bundle == null)
             {
@@ -55,7 +53,6 @@ namespace PieceManager
                 bundle = AssetBundle.LoadFromStream(stream);
                 bundle.name = file;
             }
-            bundles[file] = bundle;
             return bundle;
         }
 
