@@ -8,6 +8,7 @@ using ServerSync;
 using ShipUpgrades;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Historical_Heritage.Tests
 {
@@ -32,6 +33,17 @@ namespace Historical_Heritage.Tests
             Assert.Contains("Enable Cannon Owner", registered);
             Assert.DoesNotContain("Enable Generated Configs", registered);
             Assert.Equal("Lock Configuration", sync.LockingConfig.BaseConfig.Definition.Key);
+
+            ShipUpgradeRemoveButton.RemoveFeatureEnabled = false;
+            try
+            {
+                GameObject galleon = Object.Instantiate(ZNetScene.instance.GetPrefab("ShipGalleonDO"));
+                Assert.False(galleon.transform.Find("Upgrades/UpgradeTable/RemoveButton").gameObject.activeSelf);
+            }
+            finally
+            {
+                ShipUpgradeRemoveButton.RemoveFeatureEnabled = true;
+            }
         }
 
         [Fact]
