@@ -36,7 +36,16 @@ public static class Host
 
     private static void AddVanillaPrefabs(ZNetScene scene, ObjectDB db)
     {
-        foreach (string name in new[] { "Iron", "Coal", "Wood", "Hammer" })
+        foreach (string name in new[]
+                 {
+                     "Iron", "Coal", "Wood", "Hammer", "AskHide", "Barley", "BarrelRings", "BlackMetal", "Blackwood",
+                     "Bronze", "BronzeNails", "Carapace", "CeramicPlate", "Chain", "Crystal", "DeerHide", "ElderBark",
+                     "Feathers", "FineWood", "FlametalNew", "Flint", "Grausten", "Guck", "HardAntler", "IronNails",
+                     "JuteRed", "Lantern", "LeatherScraps", "LinenThread", "LoxPelt", "MeadPoisonResist",
+                     "MushroomYellow", "Needle", "Obsidian", "Ooze", "Resin", "RoundLog", "Ruby", "ScaleHide", "Silver",
+                     "SilverNecklace", "Stone", "SulfurStone", "SurtlingCore", "Tar", "Thistle", "TrollHide",
+                     "TrophyLeech", "TrophySerpent", "Wisp", "WolfPelt", "YggdrasilWood"
+                 })
         {
             GameObject item = new GameObject(name);
             item.AddComponent<ItemDrop>();
@@ -47,13 +56,19 @@ public static class Host
         GameObject hammer = db.m_items.Find(item => item.name == "Hammer");
         hammer.GetComponent<ItemDrop>().m_itemData.m_shared.m_buildPieces = hammer.AddComponent<PieceTable>();
 
-        GameObject forge = new GameObject("forge");
-        forge.AddComponent<CraftingStation>().m_name = "$piece_forge";
-        scene.m_prefabs.Add(forge);
+        foreach ((string name, string title) in new[] { ("forge", "$piece_forge"), ("piece_workbench", "$piece_workbench") })
+        {
+            GameObject station = new GameObject(name);
+            station.AddComponent<CraftingStation>().m_name = title;
+            scene.m_prefabs.Add(station);
+        }
 
-        GameObject boss = new GameObject("gd_king");
-        boss.AddComponent<CharacterDrop>();
-        scene.m_prefabs.Add(boss);
+        foreach (string name in new[] { "gd_king", "Serpent" })
+        {
+            GameObject creature = new GameObject(name);
+            creature.AddComponent<CharacterDrop>();
+            scene.m_prefabs.Add(creature);
+        }
     }
 
     public static void Main(string[] args)

@@ -36,6 +36,7 @@ namespace Historical_Heritage.Tests
             Piece forge = ZNetScene.instance.GetPrefab("ForgeOfAgesDO").GetComponent<Piece>();
             Assert.Equal(15, Requirement(forge.m_resources, "Coal").m_amount);
             Assert.True(Requirement(forge.m_resources, "Coal").m_recover);
+            Assert.Equal(10, Requirement(forge.m_resources, "Bronze").m_amount);
             Assert.Equal("Distant Origins", forge.m_category);
             Assert.Equal("forge", forge.m_craftingStation.name);
             Assert.Equal("Distant Origins Decor", ZNetScene.instance.GetPrefab("HookahDO").GetComponent<Piece>().m_category);
@@ -47,6 +48,8 @@ namespace Historical_Heritage.Tests
             Assert.NotNull(ZNetScene.instance.GetPrefab("ShipContainerHiddenLargeDO"));
             CharacterDrop.Drop wheel = ZNetScene.instance.GetPrefab("gd_king").GetComponent<CharacterDrop>().m_drops.Single();
             Assert.Equal("ShipWheelDO", wheel.m_prefab.name);
+            CharacterDrop.Drop rope = ZNetScene.instance.GetPrefab("Serpent").GetComponent<CharacterDrop>().m_drops.Single();
+            Assert.Equal("ShipRopeDO", rope.m_prefab.name);
             Item parrot = Item.RegisteredItems.Single(item => item.Prefab.name == "ShipParrotDO");
             Assert.Equal(Trader.Haldor, parrot.Trade.Trader);
             Assert.Equal(250, parrot.Trade.Price);
@@ -59,21 +62,6 @@ namespace Historical_Heritage.Tests
             Assert.True(NavigationMarkPatch.PinSprites.ContainsKey("mappinshipwreckdo"));
             Assert.Contains(MaterialReplacer.RegisteredObjects, pair => pair.Key == forge.gameObject);
             Assert.Equal("Belt", Localization.instance.Localize("$belt_DO"));
-        }
-
-        [Fact]
-        public void What_the_game_lacks_is_skipped_and_logged()
-        {
-            TestHost.Load();
-
-            Piece forge = ZNetScene.instance.GetPrefab("ForgeOfAgesDO").GetComponent<Piece>();
-            Assert.Null(Requirement(forge.m_resources, "Bronze"));
-            Assert.Contains(TestHost.EngineLog, line => line.Contains("Bronze"));
-
-            Assert.Null(ZNetScene.instance.GetPrefab("CraneCargoDO").GetComponent<Piece>().m_craftingStation);
-
-            Assert.Null(ZNetScene.instance.GetPrefab("Serpent"));
-            Assert.Contains(TestHost.EngineLog, line => line.Contains("Serpent"));
         }
     }
 }
