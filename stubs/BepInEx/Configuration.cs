@@ -109,9 +109,13 @@ namespace BepInEx.Configuration
             set
             {
                 T clamped = (T)ClampValue(value);
-                if (Equals(_value, clamped)) return;
-                _value = clamped;
-                OnSettingChanged(this);
+                // The change and its save are one step, so a reload on another thread comes before or after both.
+                lock (ConfigFile._io)
+                {
+                    if (Equals(_value, clamped)) return;
+                    _value = clamped;
+                    OnSettingChanged(this);
+                }
             }
         }
 
@@ -167,7 +171,7 @@ namespace BepInEx.Configuration
 
     public class ConfigFile : IEnumerable<KeyValuePair<ConfigDefinition, ConfigEntryBase>>
     {
-        private readonly object _io = new();
+        internal readonly object _io = new();
         private readonly Dictionary<ConfigDefinition, ConfigEntryBase> _entries = new();
         private Dictionary<ConfigDefinition, string> _orphans = new();
         private readonly BepInPlugin _owner;

@@ -65,12 +65,10 @@ public class ZDO
 
     public void Set(int hash, int value) => Put(hash, 'i', value);
     public void Set(int hash, float value) => Put(hash, 'f', value);
-    public void Set(int hash, string value) => Put(hash, 's', value ?? "");
     public void Set(int hash, ZDOID value) => Put(hash, 'z', value);
     public void Set(string name, ZDOID value) => Set(name.GetStableHashCode(), value);
 
     public int GetInt(int hash, int defaultValue = 0) => Get(hash, 'i', defaultValue);
-    public string GetString(int hash, string defaultValue = "") => Get(hash, 's', defaultValue);
     public ZDOID GetZDOID(int hash) => Get(hash, 'z', ZDOID.None);
     public ZDOID GetZDOID(string name) => GetZDOID(name.GetStableHashCode());
 
@@ -89,7 +87,6 @@ public class ZDO
             {
                 case int i: w.Write(i); break;
                 case float f: w.Write(f); break;
-                case string s: w.Write(s); break;
                 case ZDOID z: w.Write(z.UserID); w.Write(z.ID); break;
             }
         }
@@ -110,7 +107,6 @@ public class ZDO
             {
                 'i' => r.ReadInt32(),
                 'f' => r.ReadSingle(),
-                's' => r.ReadString(),
                 'z' => new ZDOID(r.ReadInt64(), r.ReadUInt32()),
                 _ => throw new InvalidDataException("Unknown ZDO value type " + type),
             };

@@ -71,11 +71,9 @@ namespace UnityEngine
         public static float Clamp01(float value) => Clamp(value, 0f, 1f);
     }
 
-    // The host sets or advances the clock; nothing ticks by itself.
+    // The host sets the clock; nothing ticks by itself.
     public static class Time
     {
         public static float time { get; set; }
-
-        public static void Advance(float seconds) => time += seconds;
     }
 }
