@@ -32,6 +32,22 @@ namespace Historical_Heritage.Tests
             Assert.Equal(newHash, ZDOMan.instance.GetZDO(oldBall.m_uid).m_prefab);
             Assert.Equal("Wood".GetStableHashCode(), ZDOMan.instance.GetZDO(wood.m_uid).m_prefab);
 
+            ZDOMan firstWorld = ZDOMan.instance;
+            try
+            {
+                ZDOMan secondWorld = new ZDOMan();
+                ZDO secondBall = secondWorld.CreateNewZDO(Vector3.zero, oldHash);
+                world = new MemoryStream();
+                secondWorld.Save(new BinaryWriter(world));
+                world.Position = 0;
+                secondWorld.Load(new BinaryReader(world), 1);
+                Assert.Equal(newHash, secondWorld.GetZDO(secondBall.m_uid).m_prefab);
+            }
+            finally
+            {
+                ZDOMan.instance = firstWorld;
+            }
+
             Inventory inventory = new Inventory("Saved", null, 8, 4);
             inventory.AddItem(ObjectDB.instance.GetItemPrefab("CannonballBasicDO"), 37);
             inventory.AddItem(ObjectDB.instance.GetItemPrefab("Wood"), 5);

@@ -30,7 +30,8 @@ namespace Solrirex.DistantOrigins
 		private const int ShipSpeed_Stop = 0;
 
 		/// <summary>
-		/// One entry per ship, keyed by Unity instance ID and created lazily on first use.
+		/// One entry per ship, keyed by Unity instance ID and created lazily on first use. A
+		/// destroyed ship's entry is dropped when the next new entry is created.
 		/// </summary>
 		private static readonly Dictionary<int, AnchorRuntime> RuntimeByShipId =
 			new Dictionary<int, AnchorRuntime>(64);
@@ -510,6 +511,16 @@ namespace Solrirex.DistantOrigins
 				HasAnchorSetup = false,
 				LastAnchorDown = false,
 			};
+
+			// Ships unloaded since are destroyed and read as null; their entries go before a new one
+			// is added, so the map keeps no dead ships.
+			foreach (int shipId in new List<int>(RuntimeByShipId.Keys))
+			{
+				if (RuntimeByShipId[shipId].Ship == null)
+				{
+					RuntimeByShipId.Remove(shipId);
+				}
+			}
 
 			RuntimeByShipId[id] = rt;
 

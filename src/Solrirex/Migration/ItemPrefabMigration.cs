@@ -32,22 +32,21 @@ namespace Solrirex.Migration
 
         // ===== World migration (ZDO prefab id) =====
 
-        private static bool _worldMigrationDone = false;
+        private static ZDOMan _worldMigrationDoneFor = null;
 
         [HarmonyPatch(typeof(ZDOMan), "Load")]
         private static class ZDOMan_Load_Patch
         {
             private static void Postfix()
             {
-                // The flag is set only after a successful pass. A failed pass is retried on the
-                // next ZDOMan.Load, but after one success no later load in the same process is
-                // migrated.
-                if (_worldMigrationDone) return;
+                // Each world has its own ZDOMan, which is kept only after a successful pass. A
+                // failed pass is retried on the next ZDOMan.Load, and a later world is migrated too.
+                if (_worldMigrationDoneFor == ZDOMan.instance) return;
 
                 try
                 {
                     MigrateWorldZDOs();
-                    _worldMigrationDone = true;
+                    _worldMigrationDoneFor = ZDOMan.instance;
                 }
                 catch (Exception ex)
                 {
