@@ -83,6 +83,9 @@ namespace Historical_Heritage
         // чтобы любой прогон системы мог распознать предметы любого owner.
         private static readonly HashSet<string> BeltPrefabNames = new HashSet<string>
         {
+            "ArmorMinerBeltDO",
+            "ArmorPlagueBeltDO",
+            "ArmorSailorBeltDO",
             "ArmorGunjangBeltDO",
             "ArmorBashradBeltDO",
             "ArmorCrusaderBeltDO",
@@ -904,9 +907,11 @@ namespace Historical_Heritage
                 if (item is null || __state.Definition is null)
                     return;
 
-                // Restore the real type before the slot bookkeeping. __result is forced to true
-                // whatever the original returned.
+                // Restore the real type before the slot bookkeeping. An item the original refused
+                // (attacking, swimming, no durability) stays out of the slot.
                 item.m_shared.m_itemType = __state.OriginalType;
+                if (!__result)
+                    return;
 
                 EquipSlotInternal(__instance, __state.Definition, item, triggerEquipEffects);
                 __result = true;

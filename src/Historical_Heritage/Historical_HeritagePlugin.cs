@@ -2205,7 +2205,10 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
 
             string name = item.m_dropPrefab.name;
 
-            return name == "ArmorGunjangBeltDO"
+            return name == "ArmorMinerBeltDO"
+                   || name == "ArmorPlagueBeltDO"
+                   || name == "ArmorSailorBeltDO"
+                   || name == "ArmorGunjangBeltDO"
                    || name == "ArmorBashradBeltDO"
                    || name == "ArmorCrusaderBeltDO"
                    || name == "ArmorDaoweiBeltDO"

@@ -61,7 +61,7 @@ public class Humanoid : Character
         slot = item;
     }
 
-    // Equips by item type; a type without a slot is refused.
+    // Equips by item type; a type without a slot takes none, and the call still succeeds.
     [MethodImpl(MethodImplOptions.NoInlining)]
     public bool EquipItem(ItemDrop.ItemData item, bool triggerEquipEffects = true)
     {
@@ -77,7 +77,7 @@ public class Humanoid : Character
             case ItemDrop.ItemData.ItemType.Helmet: Swap(ref m_helmetItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Shoulder: Swap(ref m_shoulderItem, item, triggerEquipEffects); break;
             case ItemDrop.ItemData.ItemType.Utility: Swap(ref m_utilityItem, item, triggerEquipEffects); break;
-            default: return false;
+            default: break;
         }
         item.m_equipped = IsItemEquiped(item);
         SetupEquipment();
