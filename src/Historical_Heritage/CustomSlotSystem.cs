@@ -914,7 +914,6 @@ namespace Historical_Heritage
                     return;
 
                 EquipSlotInternal(__instance, __state.Definition, item, triggerEquipEffects);
-                __result = true;
 
                 Log("EquipItem Postfix equipped custom slot '" + __state.Definition.SlotId +
                     "' for item: " + GetSafeItemName(item));
