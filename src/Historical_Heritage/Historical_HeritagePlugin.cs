@@ -138,7 +138,7 @@ namespace Historical_Heritage
             _enableUpgradeRemoval = config("Ship - Upgrades", "Enable Upgrade Removal", Toggle.On,
                                        "If on, the remove button is available and upgrades can be refunded.", true);
             ShipUpgradeRemoveButton.RemoveFeatureEnabled = _enableUpgradeRemoval.Value == Toggle.On;
-            // This must come after the entry at 96 is bound, because RefreshRemoveButtonsInScene
+            // This must come after the entry above is bound, because RefreshRemoveButtonsInScene
             // dereferences _enableUpgradeRemoval outside its try.
             RefreshRemoveButtonsInScene();
 
@@ -220,7 +220,7 @@ namespace Historical_Heritage
             NavigationMarkPatch.PinSprites = PinSprites;
 
 
-            // Set before any BuildPiece below is created, using the once-read local value from 94.
+            // Set before any BuildPiece below is created, using the value read once above.
             PieceManager.BuildPiece.ConfigurationEnabled = EnableGeneratedConfigs;
 
 
@@ -344,7 +344,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.BuildPiece ForgeOfAgesExt1 = new PieceManager.BuildPiece("historical_heritage", "ForgeOfAgesExt1DO");
             ForgeOfAgesExt1.RequiredItems.Add("Wood", 15, true);
             ForgeOfAgesExt1.RequiredItems.Add("Bronze", 3, true);
-            // The book comes only from the trader entry at 733, so this extension cannot be built
+            // The book comes only from its trader entry below, so this extension cannot be built
             // until the book is bought.
             ForgeOfAgesExt1.RequiredItems.Add("BookSmithingDO", 1, true);
             ForgeOfAgesExt1.Category.Set("Distant Origins");
@@ -510,7 +510,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             NavalWorkshop.RequiredItems.Add("Iron", 10, true);
             NavalWorkshop.RequiredItems.Add("ElderBark", 20, true);
             NavalWorkshop.RequiredItems.Add("IronNails", 40, true);
-            // The wheel comes only from the gd_king drop at 452, so the workshop, and with it
+            // The wheel comes only from the gd_king drop below, so the workshop, and with it
             // every NavalWorkshopDO recipe below, is gated behind that drop.
             NavalWorkshop.RequiredItems.Add("ShipWheelDO", 1, true);
             NavalWorkshop.Category.Set("Distant Origins");
@@ -632,7 +632,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
 
             Item UpgradeShipGalleonHull = new Item("historical_heritage", "UpgradeShipGalleonHullDO");
             // Every upgrade recipe needs the naval workshop at station level 1. The name is the
-            // workshop's prefab name from 425, so renaming that prefab breaks these recipes.
+            // workshop's prefab name above, so renaming that prefab breaks these recipes.
             UpgradeShipGalleonHull.Crafting.Add("NavalWorkshopDO", 1);
             // Each upgrade consumes its matching draught. The draught items above are given no
             // recipe in this method, so an upgrade can only be crafted once its draught is held.
@@ -1138,7 +1138,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             //////////
  
             Item SkullBelt = new Item("historical_heritage", "ArmorCaptainBeltDO");
-            // The forge level here is 1, but the consumed cutlass needs level 3 (1434), so the
+            // The forge level here is 1, but the consumed cutlass needs level 3, so the
             // belt cannot be crafted before level 3 in practice.
             SkullBelt.Crafting.Add("ForgeOfAgesDO", 1);
             SkullBelt.RequiredItems.Add("SwordCaptainCutlassDO", 1, 0);
@@ -1614,7 +1614,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
 
             Item GunjangSiegeCrossbow = new Item("historical_heritage", "CrossbowGunjangDO");
             GunjangSiegeCrossbow.Crafting.Add("ForgeOfAgesDO", 2);
-            // The crossbow consumes a crafted Gunjang bow (1491), so its real cost includes the
+            // The crossbow consumes a crafted Gunjang bow, so its real cost includes the
             // bow's 15 resin-wood, 10 silver and 15 fittings.
             GunjangSiegeCrossbow.RequiredItems.Add("BowGunjangDO", 1, 0);
             GunjangSiegeCrossbow.RequiredItems.Add("WoodResinDO", 30, 0);
