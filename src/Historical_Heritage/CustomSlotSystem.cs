@@ -884,10 +884,10 @@ namespace Historical_Heritage
             }
 
             /// <summary>
-            /// 800 is Harmony's Priority.First, so the item type is restored before lower-priority
+            /// Runs first among postfixes, so the item type is restored before lower-priority
             /// postfixes see the item.
             /// </summary>
-            [HarmonyPriority(800)]
+            [HarmonyPriority(Priority.First)]
             private static void Postfix(
                 Humanoid __instance,
                 ItemDrop.ItemData item,
