@@ -2090,8 +2090,7 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
 
             // Patches are applied after every asset, piece, item and hook above is registered, so
             // patch code that runs immediately can find them.
-            Assembly patchClasses = Assembly.GetExecutingAssembly();
-            _harmony.PatchAll(patchClasses);
+            _harmony.PatchAll(Assembly.GetExecutingAssembly());
             // The watcher is set up last, so a file change cannot trigger ReadConfigValues before
             // every entry it dereferences is bound.
             SetupWatcher();

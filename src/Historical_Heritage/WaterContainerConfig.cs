@@ -257,8 +257,6 @@ namespace Historical_Heritage
             int lootMax,
             string defaultLoot)
         {
-            var section = sectionName;
-
             // The order values drop in field order, from 80 down to 10, so the configuration
             // manager, which shows higher Order first, lists the settings in this sequence.
             // ContainerChildPath is not bound; it keeps the value passed in, with null turned into
@@ -266,56 +264,56 @@ namespace Historical_Heritage
             var cfg = new WaterSpawnConfig
             {
                 CheckInterval = Bind(
-                    section,
+                    sectionName,
                     "Spawn Check Interval",
                     checkInterval,
                     "Seconds between spawn checks.\nApplied after the next spawn check or after game restart.",
                     80
                 ),
                 SpawnChance = Bind(
-                    section,
+                    sectionName,
                     "Spawn Chance",
                     spawnChance,
                     "Chance to spawn on each spawn check.",
                     70
                 ),
                 MaxInWorld = Bind(
-                    section,
+                    sectionName,
                     "Spawn Max In World",
                     maxInWorld,
                     "Maximum number of this shipwreck prefab that can exist in the world at the same time.",
                     60
                 ),
                 MinDistance = Bind(
-                    section,
+                    sectionName,
                     "Spawn Min Distance",
                     minDistance,
                     "Minimum distance from the player where this shipwreck can spawn.",
                     50
                 ),
                 MaxDistance = Bind(
-                    section,
+                    sectionName,
                     "Spawn Max Distance",
                     maxDistance,
                     "Maximum distance from the player where this shipwreck can spawn.",
                     40
                 ),
                 MinWaterDepth = Bind(
-                    section,
+                    sectionName,
                     "Min Water Depth",
                     minWaterDepth,
                     "Minimum required water depth at spawn point.",
                     35
                 ),
                 MaxWaterDepth = Bind(
-                    section,
+                    sectionName,
                     "Max Water Depth",
                     maxWaterDepth,
                     "Maximum allowed water depth at spawn point.",
                     34
                 ),
                 MinDistanceToShore = Bind(
-                    section,
+                    sectionName,
                     "Min Distance To Shore",
                     minDistanceToShore,
                     "Minimum required distance from shore at spawn point.\nSet 0 to disable this restriction.",
@@ -324,14 +322,14 @@ namespace Historical_Heritage
 
                 ContainerChildPath = containerChildPath ?? "",
                 ContainerWidth = Bind(
-                    section,
+                    sectionName,
                     "Container Width",
                     containerWidth,
                     "Container inventory width.\nApplied only to newly spawned objects.",
                     22
                 ),
                 ContainerHeight = Bind(
-                    section,
+                    sectionName,
                     "Container Height",
                     containerHeight,
                     "Container inventory height.\nApplied only to newly spawned objects.",
@@ -339,21 +337,21 @@ namespace Historical_Heritage
                 ),
 
                 ContainerLootMin = Bind(
-                    section,
+                    sectionName,
                     "Container Loot Min",
                     lootMin,
                     "Container default drop count min.\nApplied only to newly spawned objects.",
                     20
                 ),
                 ContainerLootMax = Bind(
-                    section,
+                    sectionName,
                     "Container Loot Max",
                     lootMax,
                     "Container default drop count max.\nApplied only to newly spawned objects.",
                     19
                 ),
                 LootTable = _config.Bind(
-                    section,
+                    sectionName,
                     "Loot Table",
                     defaultLoot,
                     new ConfigDescription(

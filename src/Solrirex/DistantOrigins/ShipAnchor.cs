@@ -255,7 +255,6 @@ namespace Solrirex.DistantOrigins
 			// BrakeSeconds is copied from AnchorBrakeSeconds when the runtime is created. The live
 			// static is used only if that copy is zero or negative.
 			float brakeSeconds = rt.BrakeSeconds > 0f ? rt.BrakeSeconds : AnchorBrakeSeconds;
-			float dt = fixedDeltaTime;
 
 			Vector3 vel = body.linearVelocity;
 			float spd = vel.magnitude;
@@ -271,11 +270,11 @@ namespace Solrirex.DistantOrigins
 				return;
 			}
 
-			// The 0.05 s floor keeps the division finite. k = 1 - e^(-dt/t) is independent of
-			// frame rate: with dt = 0.02 and t = 3, k ≈ 0.00664. Speed falls to about 37% per 3 s,
-			// so 10 m/s reaches 0.05 after about 3·ln(200) ≈ 16 s.
+			// The 0.05 s floor keeps the division finite. k = 1 - e^(-fixedDeltaTime/t) is
+			// independent of frame rate: with fixedDeltaTime = 0.02 and t = 3, k ≈ 0.00664. Speed
+			// falls to about 37% per 3 s, so 10 m/s reaches 0.05 after about 3·ln(200) ≈ 16 s.
 			float t = Mathf.Max(0.05f, brakeSeconds);
-			float k = 1f - Mathf.Exp(-dt / t);
+			float k = 1f - Mathf.Exp(-fixedDeltaTime / t);
 			body.linearVelocity = Vector3.Lerp(vel, Vector3.zero, k);
 
 			rt.LastAnchorDown = true;

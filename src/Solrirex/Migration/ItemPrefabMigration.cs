@@ -161,8 +161,7 @@ namespace Solrirex.Migration
             {
                 try
                 {
-                    var inv = __instance.GetInventory();
-                    ReplaceInInventory(inv);
+                    ReplaceInInventory(__instance.GetInventory());
                 }
                 catch (Exception ex)
                 {
