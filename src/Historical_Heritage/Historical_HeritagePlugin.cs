@@ -517,15 +517,15 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(NavalWorkshop.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            PieceManager.BuildPiece ShipOne = new PieceManager.BuildPiece("historical_heritage", "ShipGalleonDO");
-            ShipOne.RequiredItems.Add("IronNails", 200, true);
-            ShipOne.RequiredItems.Add("WoodResinDO", 100, true);
-            ShipOne.RequiredItems.Add("ShipRopeDO", 12, true);
+            PieceManager.BuildPiece ShipGalleon = new PieceManager.BuildPiece("historical_heritage", "ShipGalleonDO");
+            ShipGalleon.RequiredItems.Add("IronNails", 200, true);
+            ShipGalleon.RequiredItems.Add("WoodResinDO", 100, true);
+            ShipGalleon.RequiredItems.Add("ShipRopeDO", 12, true);
             // The parrot is only sold by the trader after defeated_eikthyr is set, so the galleon
             // cannot be built earlier.
-            ShipOne.RequiredItems.Add("ShipParrotDO", 1, true);
-            ShipOne.Category.Set("Distant Origins Utility");
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShipOne.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            ShipGalleon.RequiredItems.Add("ShipParrotDO", 1, true);
+            ShipGalleon.Category.Set("Distant Origins Utility");
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShipGalleon.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
 
 
             Item ShipParrot = new Item("historical_heritage", "ShipParrotDO");
@@ -910,14 +910,14 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
 /////////////////////////
 // Start Tools
 /////////////////////////
-            Item Miner4Tool = new Item("historical_heritage", "ToolSignalBoardingDO");
+            Item SignalBoardingTool = new Item("historical_heritage", "ToolSignalBoardingDO");
             // Unlike the other tools, this one is crafted at the naval workshop, not at the forge.
-            Miner4Tool.Crafting.Add("NavalWorkshopDO", 1);
-            Miner4Tool.RequiredItems.Add("Iron", 3, 0);
-            Miner4Tool.RequiredItems.Add("RoundLog", 6, 0);
-            Miner4Tool.RequiredItems.Add("Resin", 10, 0);
-            Miner4Tool.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(Miner4Tool.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            SignalBoardingTool.Crafting.Add("NavalWorkshopDO", 1);
+            SignalBoardingTool.RequiredItems.Add("Iron", 3, 0);
+            SignalBoardingTool.RequiredItems.Add("RoundLog", 6, 0);
+            SignalBoardingTool.RequiredItems.Add("Resin", 10, 0);
+            SignalBoardingTool.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(SignalBoardingTool.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
             Item MinerChest = new Item("historical_heritage", "ArmorMinerChestDO");
             MinerChest.Crafting.Add("ForgeOfAgesDO", 1);
@@ -932,26 +932,26 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(MinerChest.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item MinerSet7Legs = new Item("historical_heritage", "ArmorMinerLegsDO");
-            MinerSet7Legs.Crafting.Add("ForgeOfAgesDO", 1);
-            MinerSet7Legs.RequiredItems.Add("Bronze", 6, 0);
-            MinerSet7Legs.RequiredItems.Add("DeerHide", 3, 0);
-            MinerSet7Legs.RequiredItems.Add("FittingsBronzeDO", 10, 0);
-            MinerSet7Legs.RequiredUpgradeItems.Add("Bronze", 3, 0);
-            MinerSet7Legs.RequiredUpgradeItems.Add("DeerHide", 1, 0);
-            MinerSet7Legs.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(MinerSet7Legs.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item MinerLegs = new Item("historical_heritage", "ArmorMinerLegsDO");
+            MinerLegs.Crafting.Add("ForgeOfAgesDO", 1);
+            MinerLegs.RequiredItems.Add("Bronze", 6, 0);
+            MinerLegs.RequiredItems.Add("DeerHide", 3, 0);
+            MinerLegs.RequiredItems.Add("FittingsBronzeDO", 10, 0);
+            MinerLegs.RequiredUpgradeItems.Add("Bronze", 3, 0);
+            MinerLegs.RequiredUpgradeItems.Add("DeerHide", 1, 0);
+            MinerLegs.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(MinerLegs.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item MinerSet7Helmet = new Item("historical_heritage", "ArmorMinerHelmetDO");
-            MinerSet7Helmet.Crafting.Add("ForgeOfAgesDO", 1);
-            MinerSet7Helmet.RequiredItems.Add("Bronze", 6, 0);
-            MinerSet7Helmet.RequiredItems.Add("DeerHide", 3, 0);
-            MinerSet7Helmet.RequiredItems.Add("FittingsBronzeDO", 10, 0);
-            MinerSet7Helmet.RequiredUpgradeItems.Add("Bronze", 3, 0);
-            MinerSet7Helmet.RequiredUpgradeItems.Add("DeerHide", 1, 0);
-            MinerSet7Helmet.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(MinerSet7Helmet.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item MinerHelmet = new Item("historical_heritage", "ArmorMinerHelmetDO");
+            MinerHelmet.Crafting.Add("ForgeOfAgesDO", 1);
+            MinerHelmet.RequiredItems.Add("Bronze", 6, 0);
+            MinerHelmet.RequiredItems.Add("DeerHide", 3, 0);
+            MinerHelmet.RequiredItems.Add("FittingsBronzeDO", 10, 0);
+            MinerHelmet.RequiredUpgradeItems.Add("Bronze", 3, 0);
+            MinerHelmet.RequiredUpgradeItems.Add("DeerHide", 1, 0);
+            MinerHelmet.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(MinerHelmet.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
             Item MinerCape = new Item("historical_heritage", "ArmorMinerCapeDO");
@@ -1577,16 +1577,16 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(SkullSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
             
-            Item SkullClaymore = new Item("historical_heritage", "DaggerCaptainDirkDO");
-            SkullClaymore.Crafting.Add("ForgeOfAgesDO", 3);
-            SkullClaymore.RequiredItems.Add("Iron", 12, 0);
-            SkullClaymore.RequiredItems.Add("Bronze", 6, 0);
-            SkullClaymore.RequiredItems.Add("WoodTarDO", 6, 0);
-            SkullClaymore.RequiredItems.Add("FittingsBlackmetalDO", 40, 0);
-            SkullClaymore.RequiredUpgradeItems.Add("Iron", 6, 0);
-            SkullClaymore.RequiredUpgradeItems.Add("WoodTarDO", 3, 0);
-            SkullClaymore.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(SkullClaymore.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item SkullDirk = new Item("historical_heritage", "DaggerCaptainDirkDO");
+            SkullDirk.Crafting.Add("ForgeOfAgesDO", 3);
+            SkullDirk.RequiredItems.Add("Iron", 12, 0);
+            SkullDirk.RequiredItems.Add("Bronze", 6, 0);
+            SkullDirk.RequiredItems.Add("WoodTarDO", 6, 0);
+            SkullDirk.RequiredItems.Add("FittingsBlackmetalDO", 40, 0);
+            SkullDirk.RequiredUpgradeItems.Add("Iron", 6, 0);
+            SkullDirk.RequiredUpgradeItems.Add("WoodTarDO", 3, 0);
+            SkullDirk.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(SkullDirk.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
             Item SkullDualSword = new Item("historical_heritage", "SwordDualCaptainCutlassDO");
@@ -1647,15 +1647,15 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(GunjangEsoterikHwandoSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item GunjangEsoterikSFSword = new Item("historical_heritage", "SwordGunjangSamingeomDO");
-            GunjangEsoterikSFSword.Crafting.Add("ForgeOfAgesDO", 2);
-            GunjangEsoterikSFSword.RequiredItems.Add("Silver", 26, 0);
-            GunjangEsoterikSFSword.RequiredItems.Add("WoodResinDO", 8, 0);
-            GunjangEsoterikSFSword.RequiredItems.Add("FittingsSilverDO", 20, 0);
-            GunjangEsoterikSFSword.RequiredUpgradeItems.Add("Silver", 12, 0);
-            GunjangEsoterikSFSword.RequiredUpgradeItems.Add("WoodResinDO", 4, 0);
-            GunjangEsoterikSFSword.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(GunjangEsoterikSFSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item GunjangEsoterikSamingeomSword = new Item("historical_heritage", "SwordGunjangSamingeomDO");
+            GunjangEsoterikSamingeomSword.Crafting.Add("ForgeOfAgesDO", 2);
+            GunjangEsoterikSamingeomSword.RequiredItems.Add("Silver", 26, 0);
+            GunjangEsoterikSamingeomSword.RequiredItems.Add("WoodResinDO", 8, 0);
+            GunjangEsoterikSamingeomSword.RequiredItems.Add("FittingsSilverDO", 20, 0);
+            GunjangEsoterikSamingeomSword.RequiredUpgradeItems.Add("Silver", 12, 0);
+            GunjangEsoterikSamingeomSword.RequiredUpgradeItems.Add("WoodResinDO", 4, 0);
+            GunjangEsoterikSamingeomSword.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(GunjangEsoterikSamingeomSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
             Item GunjangEsoterikSpear = new Item("historical_heritage", "AtgeirGunjangDO");
@@ -1749,52 +1749,52 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(BashradSquareDaggerShield.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item CrusiderSword = new Item("historical_heritage", "SwordCrusaderDO");
-            CrusiderSword.Crafting.Add("ForgeOfAgesDO", 3);
-            CrusiderSword.RequiredItems.Add("BlackMetal", 22, 0);
-            CrusiderSword.RequiredItems.Add("WoodTarDO", 2, 0);
-            CrusiderSword.RequiredItems.Add("LoxPelt", 4, 0);
-            CrusiderSword.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
-            CrusiderSword.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
-            CrusiderSword.RequiredUpgradeItems.Add("WoodTarDO", 1, 0);
-            CrusiderSword.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusiderSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item CrusaderSword = new Item("historical_heritage", "SwordCrusaderDO");
+            CrusaderSword.Crafting.Add("ForgeOfAgesDO", 3);
+            CrusaderSword.RequiredItems.Add("BlackMetal", 22, 0);
+            CrusaderSword.RequiredItems.Add("WoodTarDO", 2, 0);
+            CrusaderSword.RequiredItems.Add("LoxPelt", 4, 0);
+            CrusaderSword.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
+            CrusaderSword.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
+            CrusaderSword.RequiredUpgradeItems.Add("WoodTarDO", 1, 0);
+            CrusaderSword.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusaderSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item CrusiderMaceBec = new Item("historical_heritage", "MaceCrusaderBecDO");
-            CrusiderMaceBec.Crafting.Add("ForgeOfAgesDO", 3);
-            CrusiderMaceBec.RequiredItems.Add("BlackMetal", 20, 0);
-            CrusiderMaceBec.RequiredItems.Add("WoodTarDO", 4, 0);
-            CrusiderMaceBec.RequiredItems.Add("LinenThread", 6, 0);
-            CrusiderMaceBec.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
-            CrusiderMaceBec.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
-            CrusiderMaceBec.RequiredUpgradeItems.Add("WoodTarDO", 2, 0);
-            CrusiderMaceBec.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusiderMaceBec.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item CrusaderMaceBec = new Item("historical_heritage", "MaceCrusaderBecDO");
+            CrusaderMaceBec.Crafting.Add("ForgeOfAgesDO", 3);
+            CrusaderMaceBec.RequiredItems.Add("BlackMetal", 20, 0);
+            CrusaderMaceBec.RequiredItems.Add("WoodTarDO", 4, 0);
+            CrusaderMaceBec.RequiredItems.Add("LinenThread", 6, 0);
+            CrusaderMaceBec.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
+            CrusaderMaceBec.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
+            CrusaderMaceBec.RequiredUpgradeItems.Add("WoodTarDO", 2, 0);
+            CrusaderMaceBec.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusaderMaceBec.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item CrusiderMaceMor = new Item("historical_heritage", "MaceCrusaderMorgensternDO");
-            CrusiderMaceMor.Crafting.Add("ForgeOfAgesDO", 3);
-            CrusiderMaceMor.RequiredItems.Add("BlackMetal", 20, 0);
-            CrusiderMaceMor.RequiredItems.Add("WoodTarDO", 4, 0);
-            CrusiderMaceMor.RequiredItems.Add("Needle", 6, 0);
-            CrusiderMaceMor.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
-            CrusiderMaceMor.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
-            CrusiderMaceMor.RequiredUpgradeItems.Add("WoodTarDO", 2, 0);
-            CrusiderMaceMor.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusiderMaceMor.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item CrusaderMaceMor = new Item("historical_heritage", "MaceCrusaderMorgensternDO");
+            CrusaderMaceMor.Crafting.Add("ForgeOfAgesDO", 3);
+            CrusaderMaceMor.RequiredItems.Add("BlackMetal", 20, 0);
+            CrusaderMaceMor.RequiredItems.Add("WoodTarDO", 4, 0);
+            CrusaderMaceMor.RequiredItems.Add("Needle", 6, 0);
+            CrusaderMaceMor.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
+            CrusaderMaceMor.RequiredUpgradeItems.Add("BlackMetal", 10, 0);
+            CrusaderMaceMor.RequiredUpgradeItems.Add("WoodTarDO", 2, 0);
+            CrusaderMaceMor.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusaderMaceMor.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item CrusiderHalberd = new Item("historical_heritage", "AtgeirCrusaderHalberdDO");
-            CrusiderHalberd.Crafting.Add("ForgeOfAgesDO", 3);
-            CrusiderHalberd.RequiredItems.Add("BlackMetal", 34, 0);
-            CrusiderHalberd.RequiredItems.Add("WoodTarDO", 10, 0);
-            CrusiderHalberd.RequiredItems.Add("LinenThread", 6, 0);
-            CrusiderHalberd.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
-            CrusiderHalberd.RequiredUpgradeItems.Add("BlackMetal", 14, 0);
-            CrusiderHalberd.RequiredUpgradeItems.Add("WoodTarDO", 5, 0);
-            CrusiderHalberd.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusiderHalberd.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item CrusaderHalberd = new Item("historical_heritage", "AtgeirCrusaderHalberdDO");
+            CrusaderHalberd.Crafting.Add("ForgeOfAgesDO", 3);
+            CrusaderHalberd.RequiredItems.Add("BlackMetal", 34, 0);
+            CrusaderHalberd.RequiredItems.Add("WoodTarDO", 10, 0);
+            CrusaderHalberd.RequiredItems.Add("LinenThread", 6, 0);
+            CrusaderHalberd.RequiredItems.Add("FittingsBlackmetalDO", 20, 0);
+            CrusaderHalberd.RequiredUpgradeItems.Add("BlackMetal", 14, 0);
+            CrusaderHalberd.RequiredUpgradeItems.Add("WoodTarDO", 5, 0);
+            CrusaderHalberd.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(CrusaderHalberd.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
             Item EsoterikGreatsword = new Item("historical_heritage", "BastardCrusaderDO");
@@ -2016,28 +2016,28 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunBow.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item DaishoSword = new Item("historical_heritage", "SwordShogunWakizashiDO");
-            DaishoSword.Crafting.Add("ForgeOfAgesDO", 4);
-            DaishoSword.RequiredItems.Add("FlametalNew", 15, 0);
-            DaishoSword.RequiredItems.Add("WoodTarDO", 4, 0);
-            DaishoSword.RequiredItems.Add("AskHide", 4, 0);
-            DaishoSword.RequiredItems.Add("FittingsFlametalDO", 15, 0);
-            DaishoSword.RequiredUpgradeItems.Add("FlametalNew", 7, 0);
-            DaishoSword.RequiredUpgradeItems.Add("AskHide", 2, 0);
-            DaishoSword.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(DaishoSword.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item ShogunWakizashi = new Item("historical_heritage", "SwordShogunWakizashiDO");
+            ShogunWakizashi.Crafting.Add("ForgeOfAgesDO", 4);
+            ShogunWakizashi.RequiredItems.Add("FlametalNew", 15, 0);
+            ShogunWakizashi.RequiredItems.Add("WoodTarDO", 4, 0);
+            ShogunWakizashi.RequiredItems.Add("AskHide", 4, 0);
+            ShogunWakizashi.RequiredItems.Add("FittingsFlametalDO", 15, 0);
+            ShogunWakizashi.RequiredUpgradeItems.Add("FlametalNew", 7, 0);
+            ShogunWakizashi.RequiredUpgradeItems.Add("AskHide", 2, 0);
+            ShogunWakizashi.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunWakizashi.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item ShogunDualKnife = new Item("historical_heritage", "DaggerShogunTantoDO");
-            ShogunDualKnife.Crafting.Add("ForgeOfAgesDO", 4);
-            ShogunDualKnife.RequiredItems.Add("FlametalNew", 10, 0);
-            ShogunDualKnife.RequiredItems.Add("WoodTarDO", 4, 0);
-            ShogunDualKnife.RequiredItems.Add("AskHide", 4, 0);
-            ShogunDualKnife.RequiredItems.Add("FittingsFlametalDO", 15, 0);
-            ShogunDualKnife.RequiredUpgradeItems.Add("FlametalNew", 5, 0);
-            ShogunDualKnife.RequiredUpgradeItems.Add("AskHide", 2, 0);
-            ShogunDualKnife.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunDualKnife.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item ShogunTanto = new Item("historical_heritage", "DaggerShogunTantoDO");
+            ShogunTanto.Crafting.Add("ForgeOfAgesDO", 4);
+            ShogunTanto.RequiredItems.Add("FlametalNew", 10, 0);
+            ShogunTanto.RequiredItems.Add("WoodTarDO", 4, 0);
+            ShogunTanto.RequiredItems.Add("AskHide", 4, 0);
+            ShogunTanto.RequiredItems.Add("FittingsFlametalDO", 15, 0);
+            ShogunTanto.RequiredUpgradeItems.Add("FlametalNew", 5, 0);
+            ShogunTanto.RequiredUpgradeItems.Add("AskHide", 2, 0);
+            ShogunTanto.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunTanto.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
             Item ShogunSpear = new Item("historical_heritage", "AtgeirShogunYariDO");
@@ -2052,16 +2052,16 @@ ItemManager.PrefabManager.RegisterPrefab(bundle, "ShipwreckFloatingCrateSmallDO"
             PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunSpear.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 
-            Item ShogunGreatsword02 = new Item("historical_heritage", "BastardShogunNagamakiDO");
-            ShogunGreatsword02.Crafting.Add("ForgeOfAgesDO", 4);
-            ShogunGreatsword02.RequiredItems.Add("FlametalNew", 35, 0);
-            ShogunGreatsword02.RequiredItems.Add("WoodTarDO", 8, 0);
-            ShogunGreatsword02.RequiredItems.Add("AskHide", 6, 0);
-            ShogunGreatsword02.RequiredItems.Add("FittingsFlametalDO", 15, 0);
-            ShogunGreatsword02.RequiredUpgradeItems.Add("FlametalNew", 10, 0);
-            ShogunGreatsword02.RequiredUpgradeItems.Add("AskHide", 3, 0);
-            ShogunGreatsword02.CraftAmount = 1;
-            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunGreatsword02.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
+            Item ShogunNagamaki = new Item("historical_heritage", "BastardShogunNagamakiDO");
+            ShogunNagamaki.Crafting.Add("ForgeOfAgesDO", 4);
+            ShogunNagamaki.RequiredItems.Add("FlametalNew", 35, 0);
+            ShogunNagamaki.RequiredItems.Add("WoodTarDO", 8, 0);
+            ShogunNagamaki.RequiredItems.Add("AskHide", 6, 0);
+            ShogunNagamaki.RequiredItems.Add("FittingsFlametalDO", 15, 0);
+            ShogunNagamaki.RequiredUpgradeItems.Add("FlametalNew", 10, 0);
+            ShogunNagamaki.RequiredUpgradeItems.Add("AskHide", 3, 0);
+            ShogunNagamaki.CraftAmount = 1;
+            PieceManager.MaterialReplacer.RegisterGameObjectForShaderSwap(ShogunNagamaki.Prefab, PieceManager.MaterialReplacer.ShaderType.UseUnityShader);
             //////////
 ///////////////////////////
 // End Weapons
