@@ -8,7 +8,6 @@ using ServerSync;
 using ShipUpgrades;
 using UnityEngine;
 using Xunit;
-using Object = UnityEngine.Object;
 
 namespace Historical_Heritage.Tests
 {
@@ -34,15 +33,16 @@ namespace Historical_Heritage.Tests
             Assert.DoesNotContain("Enable Generated Configs", registered);
             Assert.Equal("Lock Configuration", sync.LockingConfig.BaseConfig.Definition.Key);
 
-            ShipUpgradeRemoveButton.RemoveFeatureEnabled = false;
+            var removal = (ConfigEntry<Historical_HeritagePlugin.Toggle>)TestHost.Plugin.Config[new ConfigDefinition("Ship - Upgrades", "Enable Upgrade Removal")];
+            removal.Value = Historical_HeritagePlugin.Toggle.Off;
             try
             {
-                GameObject galleon = Object.Instantiate(ZNetScene.instance.GetPrefab("ShipGalleonDO"));
-                Assert.False(galleon.transform.Find("Upgrades/UpgradeTable/RemoveButton").gameObject.activeSelf);
+                var button = new GameObject("RemoveButton").AddComponent<ShipUpgradeRemoveButton>();
+                Assert.False(button.gameObject.activeSelf);
             }
             finally
             {
-                ShipUpgradeRemoveButton.RemoveFeatureEnabled = true;
+                removal.Value = Historical_HeritagePlugin.Toggle.On;
             }
         }
 
@@ -85,7 +85,7 @@ namespace Historical_Heritage.Tests
                 Assert.False(RandomSpeakShip.ParrotEnabled);
                 Assert.False(RandomSpeakShip.AnnouncerEnabled);
 
-                File.WriteAllText(TestHost.ConfigFilePath, original + "\nthis line does not parse\n");
+                File.WriteAllText(TestHost.ConfigFilePath, "this line does not parse\n" + original);
                 Assert.True(TestHost.WaitFor(() => TestHost.ModLog.Any(line => line.Contains("There was an issue loading your Solrirex.Historical_Heritage.cfg"))));
                 Assert.False(ShipUpgradeRemoveButton.RemoveFeatureEnabled);
 
